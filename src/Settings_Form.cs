@@ -15,38 +15,6 @@ namespace CymeTro
 {
     public partial class settings : Form
     {
-        [DllImport("user32.dll", EntryPoint = "GetWindowLong", CharSet = CharSet.Auto)]
-        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
-
-        public StringBuilder sb_nodemap;
-
-        public bool bl_first_ae = true;
-        public TreeNode tn_folder_treenode;
-        private main frm_main;
-        public string st_bookmarks;
-        public string st_form3_ftag;
-        public bool bl_form3_clear;
-        public bool bl_form3_name_rename;
-        public bool bl_form3_folder_rename;
-        public bool bl_form3_link_skip;
-        public TreeNode tn_work;
-        private string st_nodetext_old;
-        private string st_nodemap;
-        private Label lbl_folder;
-        private Button btn_save;
-        public TreeNode tn_gem;
-        public DateTime dt_gem;
-        public List<TreeNode> li_treenodes;
-        private TextBox tbx_link;
-        private TextBox tbx_description;
-        private ComboBox cbx_user;
-        private System.ComponentModel.BackgroundWorker bg_loadpage;
-        private PictureBox pbx_comboboxarrow;
-        private ListView lvi_browserlist;
-        public TreeView trv_bookmarks;
-        private Label lbl_selected_browser;
-        private TextBox tbx_browser;
-
         private void btn_newfolder_Click(object sender, EventArgs e) // ADDNEWFOLDER
         {
             TreeNode tn = new TreeNode(fn_new_folder()) { ImageIndex = 0, SelectedImageIndex = 0, Tag = fn_get_next_index().ToString() };
@@ -735,6 +703,7 @@ namespace CymeTro
             else { return false; }
         }
 
+        private delegate void dlg_updatetext(string par_text);
         private void pr_updatetext(string par_text)
         {
             if (this.tbx_description.Text == "") { this.tbx_description.Text = fn_clean(par_text); }

@@ -101,6 +101,11 @@ namespace CymeTro  {
                 Environment.Exit(1);
             }
             GC.KeepAlive(mt_mutex);
+            string st_server = Environment.GetEnvironmentVariable("CYMETRO_SERVER");
+            if (!String.IsNullOrEmpty(st_server)) {
+                st_webbookm_url = st_webbookm_url.Replace("http://www.linkvault.example", st_server);
+                st_general_url = st_general_url.Replace("http://www.linkvault.example", st_server);
+            }
             st_curr_dir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "DranoLix WebBookMarks");
             this.Closing += new System.ComponentModel.CancelEventHandler(this.pr_formclosing);
             this.Load += new EventHandler(this.pr_form_load);
@@ -1031,7 +1036,7 @@ namespace CymeTro  {
                     if (File.Exists(st_path)) { ls_browsers.Add(st_name + "\n" + st_path + "\n" + inx.ToString()); }
                 }
             }
-            string st_d = System.IO.Path.GetPathRoot(Environment.SystemDirectory);
+            string st_d = Environment.SystemDirectory == "" ? "" : System.IO.Path.GetPathRoot(Environment.SystemDirectory); // empty under Mono
             if (Directory.Exists(st_d + "Windows\\SystemApps\\")) {
                 DirectoryInfo dir = new DirectoryInfo(st_d + "Windows\\SystemApps\\");
                 foreach (DirectoryInfo d in dir.GetDirectories())

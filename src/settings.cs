@@ -897,6 +897,11 @@ namespace CymeTro
             bl_keys = true;
         }
 
+        private void cbx_user_KeyUp(object sender, KeyEventArgs e)
+        {
+            bl_keys = false;
+        }
+
         #endregion
     }
 }

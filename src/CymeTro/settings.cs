@@ -9,8 +9,6 @@ using System.ComponentModel;
 
 using Microsoft.Win32;
 
-using DranoLix_Globals;
-
 namespace CymeTro {
 	public partial class settings : Form {
 		private main frm_main;
@@ -694,7 +692,7 @@ namespace CymeTro {
 			int _max = 0;
 			int _w = 0;
 
-			if (trv_bookmarks.Nodes.Count == 0) {
+			if (li_treenodes.Count == 0) {
 				return 1;
 			}
 			foreach (TreeNode _tn in li_treenodes) {

@@ -6,7 +6,6 @@ using System.Security;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DranoLixMain;
-using WebBookmarks;
 
 namespace CymeTro
 {
