@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CymeTro.Tests {
+    // One UI thread for the whole run, as the program's own; tests act on it as a user would.
+    public static class ui {
+        static SynchronizationContext ctx;
+        static readonly List<Exception> errors = new List<Exception>();
+
+        static ui() {
+            var ready = new ManualResetEvent(false);
+            SynchronizationContext made = null;
+            var thread = new Thread(() => {
+                made = new WindowsFormsSynchronizationContext();
+                SynchronizationContext.SetSynchronizationContext(made);
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            ctx = made;
+        }
+
+        public static T run<T>(Func<T> f) {
+            T result = default(T); Exception error = null;
+            ctx.Send(_ => { try { result = f(); } catch (Exception e) { error = e; } }, null);
+            if (error != null) { throw new Exception("on the UI thread: " + error.Message, error); }
+            return result;
+        }
+
+        public static void run(Action a) { run<object>(() => { a(); return null; }); }
+
+        // for what opens a modal dialog: the test goes on while it is open
+        public static void post(Action a) {
+            ctx.Post(_ => { try { a(); } catch (Exception e) { lock (errors) { errors.Add(e); } } }, null);
+        }
+
+        public static T wait<T>(Func<T> f, int ms = 20000) where T : class {
+            var sw = Stopwatch.StartNew();
+            while (true) {
+                lock (errors) { if (errors.Count > 0) { var e = errors[0]; errors.Clear(); throw new Exception("on the UI thread: " + e, e); } }
+                T r = run(f);
+                if (r != null) { return r; }
+                if (sw.ElapsedMilliseconds > ms) { throw new TimeoutException("waited in vain"); }
+                Thread.Sleep(50);
+            }
+        }
+
+        public static void until(Func<bool> f, int ms = 20000) { wait(() => f() ? "" : null, ms); }
+
+        public static Form[] forms() { return run(() => Application.OpenForms.Cast<Form>().Where(f => f.Visible && !f.IsDisposed).ToArray()); }
+
+        public static T form<T>() where T : Form { return (T)wait(() => forms().LastOrDefault(f => f is T)); }
+
+        public static bool open<T>() where T : Form { return forms().Any(f => f is T); }
+
+        public static T ctl<T>(Form f, string name) where T : Control { return (T)run(() => f.Controls.Find(name, true)[0]); }
+
+        public static object field(object o, string name) {
+            for (var t = o.GetType(); t != null; t = t.BaseType) {
+                var fi = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (fi != null) { return run(() => fi.GetValue(o)); }
+            }
+            throw new MissingFieldException(name);
+        }
+
+        // the open message box: its text, answered with the button of that text (OK, Yes, No, Cancel)
+        public static string msgbox(string button) {
+            Form box = wait(() => forms().LastOrDefault(f => f.GetType().Name == "MessageBoxForm"));
+            string text = (string)field(box, "msgbox_text");
+            run(() => ((Button[])field(box, "buttons")).First(b => b != null && b.Text == button).PerformClick());
+            until(() => !forms().Contains(box));
+            return text;
+        }
+
+        public static void click(Form f, string name) {
+            run(() => { var b = (Button)f.Controls.Find(name, true)[0]; if (!b.Enabled) { throw new InvalidOperationException(name + " is disabled"); } b.PerformClick(); });
+        }
+
+        public static void click_later(Form f, string name) {
+            var b = ctl<Button>(f, name);
+            if (!run(() => b.Enabled)) { throw new InvalidOperationException(name + " is disabled"); }
+            post(() => b.PerformClick());
+        }
+
+        public static void menu(ToolStripItem item) { post(() => item.PerformClick()); }
+    }
+
+    // A fresh start of the program: its own folders, its own server stand-in on a free port.
+    public class app : IDisposable {
+        public static readonly string root = fn_root();
+        public static main frm;
+        public readonly string dir, config, data, browserlog, server;
+        Process proc;
+        readonly int port;
+
+        static string fn_root() {
+            string d = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(d, "stubs"))) { d = Path.GetDirectoryName(d); }
+            Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(d, "stubs", "registry.sh") + "\"") { UseShellExecute = false }).WaitForExit();
+            return d;
+        }
+
+        public app(bool par_server = true) {
+            pr_close_all();
+            dir = Path.Combine(Path.GetTempPath(), "cymetro-test-" + Guid.NewGuid().ToString("N"));
+            config = Path.Combine(dir, "config");
+            data = Path.Combine(dir, "data");
+            browserlog = Path.Combine(dir, "browser.log");
+            Directory.CreateDirectory(config);
+            var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+            server = "http://127.0.0.1:" + port;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            Environment.SetEnvironmentVariable("CYMETRO_SERVER", server);
+            Environment.SetEnvironmentVariable("CYMETRO_BROWSER_LOG", browserlog);
+            if (par_server) { start_server(); }
+        }
+
+        public void start_server() {
+            proc = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(root, "stubs", "linkvault.py") + "\" " + port + " \"" + data + "\"") { UseShellExecute = false });
+            for (int i = 0; i < 100; i++) {
+                try { new WebClient().DownloadString(server + "/webbookm/lstversion.php"); return; } catch { Thread.Sleep(100); }
+            }
+            throw new Exception("the server stand-in did not start");
+        }
+
+        public void stop_server() {
+            if (proc != null && !proc.HasExited) { proc.Kill(); proc.WaitForExit(); }
+            proc = null;
+        }
+
+        public string get(string par_path) {
+            var wc = new WebClient(); wc.Encoding = System.Text.Encoding.UTF8;
+            return wc.DownloadString(server + par_path);
+        }
+
+        public string create_user(string par_name, string par_password, string par_email = null, string par_language = "English") {
+            return get("/general/usercreate.php?par1=" + par_name + "&par2=" + par_password + "&par3=" + (par_email ?? par_name + "@mail.example") + "&par4=" + par_language);
+        }
+
+        public string login(string par_name, string par_password) { return get("/webbookm/userloginwbm.php?par1=-1&par2=" + par_name + "&par3=" + par_password); }
+
+        public string file(string par_name) { return Path.Combine(config, "DranoLix WebBookMarks") + "\\" + par_name; }
+
+        // the program as Program.Main starts it
+        public main start() {
+            ui.post(() => { frm = new main(); frm.Show(); });
+            return ui.wait(() => frm);
+        }
+
+        static void pr_close_all() {
+            for (int i = 0; i < 20; i++) {
+                var box = ui.forms().LastOrDefault(f => f.GetType().Name == "MessageBoxForm" || f.Modal);
+                if (box == null) { break; }
+                ui.run(() => { box.DialogResult = DialogResult.Cancel; box.Close(); });
+                Thread.Sleep(100);
+            }
+            if (frm != null) {
+                var m = frm; frm = null;
+                ui.run(() => { m.bl_close = true; m.Close(); m.Dispose(); m.mt_mutex.Close(); });
+            }
+        }
+
+        public void Dispose() {
+            pr_close_all();
+            stop_server();
+        }
+    }
+}
