@@ -15,12 +15,13 @@ namespace CymeTro.Tests {
     // One UI thread for the whole run, as the program's own; tests act on it as a user would.
     public static class ui {
         static SynchronizationContext ctx;
+        static Thread thread;
         static readonly List<Exception> errors = new List<Exception>();
 
         static ui() {
             var ready = new ManualResetEvent(false);
             SynchronizationContext made = null;
-            var thread = new Thread(() => {
+            thread = new Thread(() => {
                 made = new WindowsFormsSynchronizationContext();
                 SynchronizationContext.SetSynchronizationContext(made);
                 ready.Set();
@@ -34,8 +35,11 @@ namespace CymeTro.Tests {
         }
 
         public static T run<T>(Func<T> f) {
+            if (Thread.CurrentThread == thread) { return f(); }
             T result = default(T); Exception error = null;
-            ctx.Send(_ => { try { result = f(); } catch (Exception e) { error = e; } }, null);
+            var done = new ManualResetEvent(false);
+            ctx.Post(_ => { try { result = f(); } catch (Exception e) { error = e; } done.Set(); }, null);
+            if (!done.WaitOne(20000)) { throw new TimeoutException("the UI thread is busy or waits in a modal dialog"); }
             if (error != null) { throw new Exception("on the UI thread: " + error.Message, error); }
             return result;
         }
@@ -158,6 +162,32 @@ namespace CymeTro.Tests {
         public main start() {
             ui.post(() => { frm = new main(); frm.Show(); });
             return ui.wait(() => frm);
+        }
+
+        public main restart() {
+            pr_close_all();
+            return start();
+        }
+
+        // the login dialog filled in as a user does it, then Log In pressed
+        public static void log_in(settings s, string par_name, string par_password, bool par_save_user = false, bool par_save_password = false, bool par_auto = false) {
+            ui.run(() => {
+                ui.ctl<ComboBox>(s, "cbx_user").Text = par_name;
+                ui.ctl<TextBox>(s, "tbx_passw").Text = par_password;
+                ui.ctl<CheckBox>(s, "chb_save_user").Checked = par_save_user;
+                ui.ctl<CheckBox>(s, "chb_save_passw").Checked = par_save_password;
+                ui.ctl<CheckBox>(s, "chb_auto_login").Checked = par_auto;
+            });
+            ui.click_later(s, "btn_login");
+        }
+
+        // first start: the login dialog, logged in with the user saved
+        public main start_logged_in(string par_name, string par_password, bool par_auto = false) {
+            create_user(par_name, par_password);
+            main m = start();
+            log_in(ui.form<settings>(), par_name, par_password, true, true, par_auto);
+            ui.until(() => !ui.open<settings>() && m._activeuser != null);
+            return m;
         }
 
         static void pr_close_all() {
