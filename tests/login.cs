@@ -65,5 +65,21 @@ namespace CymeTro.Tests {
                 Assert.Equal(3, ui.run(() => m.mnu_main.DropDownItems.Count));
             }
         }
+
+        [Fact]
+        public void a_language_table_of_another_version_is_fetched_saved_and_used_on_the_next_start() {
+            using (var a = new app()) {
+                Directory.CreateDirectory(Path.Combine(a.config, "DranoLix WebBookMarks"));
+                File.Copy(Path.Combine(app.root, "src", "languages.xml"), a.file("languages.dat"));
+                main m = a.start();
+                ui.form<settings>();
+                Assert.Equal(new[] { "English" }, m.ls_languages.ToArray());
+                ui.until(() => File.ReadAllText(a.file("languages.dat")).Contains("<version>002.00</version>"));
+                Assert.Contains("<languagename>Dansk</languagename>", File.ReadAllText(a.file("languages.dat")));
+                m = a.restart();
+                ui.form<settings>();
+                Assert.Equal(new[] { "English", "Dansk" }, m.ls_languages.ToArray());
+            }
+        }
     }
 }
