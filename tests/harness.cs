@@ -99,6 +99,31 @@ namespace CymeTro.Tests {
             post(() => b.PerformClick());
         }
 
+        // a private handler of a form, called as the user's action calls it
+        public static object call(object o, string name, params object[] args) {
+            var mi = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return run(() => { try { return mi.Invoke(o, args); } catch (TargetInvocationException e) { throw e.InnerException; } });
+        }
+
+        public static void call_later(object o, string name, params object[] args) {
+            var mi = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            post(() => mi.Invoke(o, args));
+        }
+
+        // a left click on a node of a tree, as TreeView.MouseDown gets it
+        public static void click_node(Form f, TreeView tree, TreeNode node) {
+            var r = run(() => node.Bounds);
+            call(f, tree.Name + "_MouseDown", tree, new MouseEventArgs(MouseButtons.Left, 1, r.X + 2, r.Y + r.Height / 2, 0));
+        }
+
+        public static TreeNode node(TreeView tree, string path) {
+            return run(() => {
+                TreeNodeCollection nodes = tree.Nodes; TreeNode n = null;
+                foreach (string part in path.Split('/')) { n = nodes.Cast<TreeNode>().First(t => t.Text == part); nodes = n.Nodes; }
+                return n;
+            });
+        }
+
         public static void menu(ToolStripItem item) { post(() => item.PerformClick()); }
     }
 
@@ -190,12 +215,23 @@ namespace CymeTro.Tests {
             return m;
         }
 
+        public static settings open_settings(main m) {
+            ui.menu(m.mnu_tools.Items["mnu_tools_settings"]);
+            return ui.form<settings>();
+        }
+
+        public static void type(Form f, string par_name, string par_text) { ui.run(() => ui.ctl<Control>(f, par_name).Text = par_text); }
+
         static void pr_close_all() {
-            for (int i = 0; i < 20; i++) {
-                var box = ui.forms().LastOrDefault(f => f.GetType().Name == "MessageBoxForm" || f.Modal);
-                if (box == null) { break; }
-                ui.run(() => { box.DialogResult = DialogResult.Cancel; box.Close(); });
-                Thread.Sleep(100);
+            for (int i = 0; i < 30; i++) {
+                var f = ui.forms().LastOrDefault(x => x.GetType().Name == "MessageBoxForm" || x.Modal);
+                if (f == null) { break; }
+                if (f.GetType().Name == "MessageBoxForm") {
+                    var b = ((Button[])ui.field(f, "buttons")).Where(x => x != null).OrderBy(x => x.Text == "No" ? 0 : x.Text == "OK" ? 1 : 2).First();
+                    ui.post(() => b.PerformClick());
+                }
+                else { ui.post(() => f.Close()); }
+                Thread.Sleep(200);
             }
             if (frm != null) {
                 var m = frm; frm = null;

@@ -4,11 +4,6 @@ using Xunit;
 
 namespace CymeTro.Tests {
     public class logout {
-        static settings open_settings(main m) {
-            ui.menu(m.mnu_tools.Items["mnu_tools_settings"]);
-            return ui.form<settings>();
-        }
-
         static void system_tab(settings s) {
             ui.run(() => ui.ctl<TabControl>(s, "tabControl1").SelectedTab = ui.ctl<TabPage>(s, "tbp_system"));
         }
@@ -17,7 +12,7 @@ namespace CymeTro.Tests {
         public void log_out_from_the_dialog_keeps_the_dialog_open_for_the_next_log_in() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
-                var s = open_settings(m);
+                var s = app.open_settings(m);
                 system_tab(s);
                 ui.click(s, "btn_logout");
                 Assert.Null(m._activeuser);
@@ -59,7 +54,7 @@ namespace CymeTro.Tests {
         public void a_saved_user_is_removed_after_the_question() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
-                var s = open_settings(m);
+                var s = app.open_settings(m);
                 system_tab(s);
                 ui.click(s, "btn_logout");
                 ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").Text = "anna");
