@@ -8,19 +8,19 @@ namespace CymeTro {
     // chooses a bookmark file (Netscape HTML), the target folder and the choices, then runs settings.pr_import_bookmarks
     public class import : Form {
         private settings frm_settings;
-        private TextBox tbx_file = new TextBox();
-        private Button btn_browse = new Button();
-        private TreeView trv_folders = new TreeView();
-        private GroupBox gb_bexist = new GroupBox();
-        private GroupBox gb_fexist = new GroupBox();
-        private GroupBox gb_lexist = new GroupBox();
-        private RadioButton chb_name_skip = new RadioButton();
-        private RadioButton chb_name_rename = new RadioButton();
-        private RadioButton chb_merge = new RadioButton();
-        private RadioButton chb_folder_rename = new RadioButton();
-        private CheckBox chb_link_skip = new CheckBox();
-        private CheckBox chb_clear = new CheckBox();
-        private Button btn_import = new Button();
+        private TextBox tbx_file = new TextBox() { Name = "tbx_file" };
+        private Button btn_browse = new Button() { Name = "btn_browse" };
+        private TreeView trv_folders = new TreeView() { Name = "trv_folders" };
+        private GroupBox gb_bexist = new GroupBox() { Name = "gb_bexist" };
+        private GroupBox gb_fexist = new GroupBox() { Name = "gb_fexist" };
+        private GroupBox gb_lexist = new GroupBox() { Name = "gb_lexist" };
+        private RadioButton chb_name_skip = new RadioButton() { Name = "chb_name_skip" };
+        private RadioButton chb_name_rename = new RadioButton() { Name = "chb_name_rename" };
+        private RadioButton chb_merge = new RadioButton() { Name = "chb_merge" };
+        private RadioButton chb_folder_rename = new RadioButton() { Name = "chb_folder_rename" };
+        private CheckBox chb_link_skip = new CheckBox() { Name = "chb_link_skip" };
+        private CheckBox chb_clear = new CheckBox() { Name = "chb_clear" };
+        private Button btn_import = new Button() { Name = "btn_import" };
 
         public import(settings par_settings) {
             frm_settings = par_settings;
