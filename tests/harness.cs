@@ -176,7 +176,7 @@ namespace CymeTro.Tests {
         }
 
         public string create_user(string par_name, string par_password, string par_email = null, string par_language = "English") {
-            return get("/general/usercreate.php?par1=" + par_name + "&par2=" + par_password + "&par3=" + (par_email ?? par_name + "@mail.example") + "&par4=" + par_language);
+            return get("/general/usercreate.php?par1=" + par_name + "&par2=" + par_password + "&par3=" + (par_email ?? par_name + "@mail.dk") + "&par4=" + par_language);
         }
 
         public string login(string par_name, string par_password) { return get("/webbookm/userloginwbm.php?par1=-1&par2=" + par_name + "&par3=" + par_password); }
@@ -196,6 +196,7 @@ namespace CymeTro.Tests {
 
         // the login dialog filled in as a user does it, then Log In pressed
         public static void log_in(settings s, string par_name, string par_password, bool par_save_user = false, bool par_save_password = false, bool par_auto = false) {
+            tab(s, "tbp_login");
             ui.run(() => {
                 ui.ctl<ComboBox>(s, "cbx_user").Text = par_name;
                 ui.ctl<TextBox>(s, "tbx_passw").Text = par_password;
@@ -212,12 +213,30 @@ namespace CymeTro.Tests {
             main m = start();
             log_in(ui.form<settings>(), par_name, par_password, true, true, par_auto);
             ui.until(() => !ui.open<settings>() && m._activeuser != null);
+            ui.run(() => { });
             return m;
         }
 
         public static settings open_settings(main m) {
             ui.menu(m.mnu_tools.Items["mnu_tools_settings"]);
             return ui.form<settings>();
+        }
+
+        // a tab of the settings dialog, as the user clicks it
+        public static void tab(settings s, string par_page) {
+            ui.run(() => {
+                var page = ui.ctl<TabPage>(s, par_page);
+                var tabs = (TabControl)page.Parent;
+                tabs.SelectedTab = page;
+                if (tabs.Parent is TabPage) { ((TabControl)tabs.Parent.Parent).SelectedTab = (TabPage)tabs.Parent; }
+            });
+        }
+
+        // the dialog closed with its close box; what follows it on the UI thread is done on return
+        public static void close(Form f) {
+            ui.run(() => f.Close());
+            ui.until(() => !ui.forms().Contains(f));
+            ui.run(() => { });
         }
 
         public static void type(Form f, string par_name, string par_text) { ui.run(() => ui.ctl<Control>(f, par_name).Text = par_text); }
