@@ -1233,7 +1233,8 @@ namespace CymeTro  {
 
         private void pr_menuitemtooltip(object sender, System.EventArgs e) {
             var menuItem = (ToolStripMenuItem)sender;
-            tt_menuitems.Show(fn_get_data_from_tag(menuItem.Tag.ToString())[1], menuItem.Owner);
+            // shown on the bar: under Mono a ToolStripDropDown (menuItem.Owner) can't own a tooltip
+            tt_menuitems.Show(fn_get_data_from_tag(menuItem.Tag.ToString())[1], this, PointToClient(Cursor.Position) + new Size(16, 16));
         }
 
         private void pr_openlink(object sender, System.EventArgs e) {

@@ -298,7 +298,7 @@ namespace CymeTro {
 						tbx_link.Text = frm_main.st_data_form2;
 						tbx_description.Text = "";
 						ActiveControl = tbx_description;
-						bg_loadpage.RunWorkerAsync();
+						this.Load += delegate { bg_loadpage.RunWorkerAsync(); }; // its title is set through Invoke, which needs the handle
 					}
 				}
 			}
