@@ -136,7 +136,7 @@ namespace CymeTro.Tests {
         readonly int port;
 
         static string fn_root() {
-            string d = AppDomain.CurrentDomain.BaseDirectory;
+            string d = Path.GetDirectoryName(typeof(app).Assembly.Location);
             while (!Directory.Exists(Path.Combine(d, "stubs"))) { d = Path.GetDirectoryName(d); }
             Process.Start(new ProcessStartInfo("bash", "\"" + Path.Combine(d, "stubs", "registry.sh") + "\"") { UseShellExecute = false }).WaitForExit();
             return d;
@@ -181,6 +181,18 @@ namespace CymeTro.Tests {
 
         public string login(string par_name, string par_password) { return get("/webbookm/userloginwbm.php?par1=-1&par2=" + par_name + "&par3=" + par_password); }
 
+        // bookmarks of a new user (version 1) stored through the server's own upload calls: "index|pointer|folder|text|link|browser"
+        public void bookmarks(int par_user, string par_password, params string[] par_rows) {
+            string who = "par1=" + par_user + "&par2=&par3=" + par_password;
+            get("/webbookm/deltempwbm.php?" + who + "&par4=1");
+            foreach (string row in par_rows) {
+                string[] f = row.Split('|');
+                get("/webbookm/oprtempwbm.php?" + who + "&par5=I&par6=" + Uri.EscapeDataString(f[3]) + "&par7=" + Uri.EscapeDataString(f[4].Replace("/", "  47"))
+                    + "&par8=" + Uri.EscapeDataString(f[5]) + "&par9=" + f[0] + "&par10=" + f[1] + "&par11=" + f[2]);
+            }
+            get("/webbookm/oprwbm.php?" + who + "&par4=1");
+        }
+
         public string file(string par_name) { return Path.Combine(config, "DranoLix WebBookMarks") + "\\" + par_name; }
 
         // the program as Program.Main starts it
@@ -212,7 +224,8 @@ namespace CymeTro.Tests {
             create_user(par_name, par_password);
             main m = start();
             log_in(ui.form<settings>(), par_name, par_password, true, true, par_auto);
-            ui.until(() => !ui.open<settings>() && m._activeuser != null);
+            // the dialog's caller has gone on once it sets TopMost back (a fresh control.dat keeps the bar on top)
+            ui.until(() => !ui.open<settings>() && m._activeuser != null && m.TopMost);
             ui.run(() => { });
             return m;
         }

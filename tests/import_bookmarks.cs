@@ -33,6 +33,7 @@ namespace CymeTro.Tests {
             ui.click(s, "btn_newfolder");
             var f = ui.node(tree, "New folder");
             ui.run(() => f.EndEdit(true));
+            ui.until(() => s.bl_first_ae);
             ui.call(s, "trv_bookmarks_AfterLabelEdit", tree, new NodeLabelEditEventArgs(f, par_name));
             ui.until(() => f.Text == par_name);
             ui.run(() => tree.SelectedNode = null);

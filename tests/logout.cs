@@ -33,7 +33,7 @@ namespace CymeTro.Tests {
                 a.create_user("bob", "secret2");
                 ui.menu(m.mnu_tools.Items["mnu_tools_logout"]);
                 Assert.Equal("You are logged out. Do you want to close DranoLix WebBookMarks?", ui.msgbox("No"));
-                Assert.Null(m._activeuser);
+                ui.until(() => m._activeuser == null);
                 Assert.True(ui.run(() => m.mnu_tools.Items["mnu_tools_login"].Enabled));
 
                 ui.menu(m.mnu_tools.Items["mnu_tools_login"]);
