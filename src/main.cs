@@ -1214,6 +1214,7 @@ namespace CymeTro  {
                     tsmi.Image = fn_get_icon_image_from_list(item.link);
                     if (item.link != "") {
                         tsmi.MouseHover += new System.EventHandler(this.pr_menuitemtooltip);
+                        tsmi.MouseLeave += delegate { tt_menuitems.Hide(this); };
                         tsmi.Click += new System.EventHandler(this.pr_openlink);
                     }
                     if (par_comm) { tsmi.Tag = (item.index * -1).ToString() + "|" + item.link; } else { tsmi.Tag = item.index.ToString() + "|" + item.link; }
@@ -1233,7 +1234,7 @@ namespace CymeTro  {
 
         private void pr_menuitemtooltip(object sender, System.EventArgs e) {
             var menuItem = (ToolStripMenuItem)sender;
-            // shown on the bar: under Mono a ToolStripDropDown (menuItem.Owner) can't own a tooltip
+            // shown on the bar: under Mono a ToolStripDropDown (menuItem.Owner) can't own a tooltip (hidden again when the mouse leaves the link)
             tt_menuitems.Show(fn_get_data_from_tag(menuItem.Tag.ToString())[1], this, PointToClient(Cursor.Position) + new Size(16, 16));
         }
 

@@ -75,7 +75,9 @@ namespace CymeTro.Tests {
                 ui.call(m, "pr_menuitemtooltip", news, System.EventArgs.Empty);
                 var tip = (Control)ui.field(m.tt_menuitems, "tooltip_window");
                 Assert.Equal(a.server + "/news/", ui.run(() => tip.Text));
-                Assert.True(ui.run(() => m.tt_menuitems.Active));
+                Assert.True(ui.run(() => m.tt_menuitems.Active && tip.Visible));
+                ui.call(news, "OnMouseLeave", System.EventArgs.Empty);
+                Assert.False(ui.run(() => tip.Visible));
             }
         }
 
