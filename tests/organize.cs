@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CymeTro.Tests {
     public class organize {
-        static void add(settings s, string par_text, string par_link) {
+        internal static void add(settings s, string par_text, string par_link) {
             app.type(s, "tbx_description", par_text);
             app.type(s, "tbx_link", par_link);
             ui.click(s, "btn_add");

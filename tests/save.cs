@@ -5,12 +5,6 @@ using Xunit;
 
 namespace CymeTro.Tests {
     public class save {
-        static void add(settings s, string par_text, string par_link) {
-            app.type(s, "tbx_description", par_text);
-            app.type(s, "tbx_link", par_link);
-            ui.click(s, "btn_add");
-        }
-
         static string[] menu_texts(ToolStripMenuItem par_item) {
             return ui.run(() => par_item.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
         }
@@ -26,7 +20,7 @@ namespace CymeTro.Tests {
                 ui.call(s, "trv_bookmarks_AfterLabelEdit", tree, new NodeLabelEditEventArgs(f, "Work"));
                 ui.until(() => f.Text == "Work");
                 ui.click_node(s, tree, f);
-                add(s, "Test site", a.server + "/");
+                organize.add(s, "Test site", a.server + "/");
                 long before = new FileInfo(a.file("bookmarks.dat")).Length;
                 ui.click(s, "btn_save");
                 ui.until(() => menu_texts(m.mnu_main).Contains("Work"));
@@ -49,7 +43,7 @@ namespace CymeTro.Tests {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
                 var s = app.open_settings(m);
-                add(s, "Dropped", a.server + "/a/");
+                organize.add(s, "Dropped", a.server + "/a/");
                 ui.post(() => s.Close());
                 Assert.Equal("Your bookmarks have been changed. Do you want to save them?", ui.msgbox("Cancel"));
                 Assert.True(ui.open<settings>());
@@ -59,7 +53,7 @@ namespace CymeTro.Tests {
                 Assert.DoesNotContain("Dropped", a.login("anna", "secret1"));
 
                 s = app.open_settings(m);
-                add(s, "Kept", a.server + "/b/");
+                organize.add(s, "Kept", a.server + "/b/");
                 ui.post(() => s.Close());
                 ui.msgbox("Yes");
                 ui.until(() => menu_texts(m.mnu_main).Contains("Kept"));
@@ -76,14 +70,14 @@ namespace CymeTro.Tests {
                 a.get("/webbookm/deltempwbm.php?par1=1&par2=&par3=secret1&par4=1");
                 a.get("/webbookm/oprwbm.php?par1=1&par2=&par3=secret1&par4=1");
                 var s = app.open_settings(m);
-                add(s, "Test site", a.server + "/");
+                organize.add(s, "Test site", a.server + "/");
                 ui.click_later(s, "btn_save");
                 Assert.StartsWith("The bookmarks were changed on another computer.", ui.msgbox("OK"));
                 Assert.DoesNotContain("Test site", a.login("anna", "secret1"));
                 Assert.DoesNotContain("Test site", menu_texts(m.mnu_main));
 
                 s = app.open_settings(m);
-                add(s, "Test site", a.server + "/");
+                organize.add(s, "Test site", a.server + "/");
                 a.stop_server();
                 ui.click_later(s, "btn_save");
                 Assert.StartsWith("The server could not carry out the request.", ui.msgbox("OK"));
