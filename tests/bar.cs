@@ -23,9 +23,9 @@ namespace CymeTro.Tests {
             a.bookmarks(1, "secret1", "1|0|0|Work||", "2|0|1|Wiki|" + a.server + "/wiki/|Stub Browser", "3|2|1|Build|" + a.server + "/build/|Stub Browser",
                 "4|1|0|News|" + a.server + "/news/|STANDARD");
             main m = a.start();
-            app.log_in(ui.form<settings>(), "anna", "secret1", true, true, true);
-            ui.until(() => !ui.open<settings>() && m._activeuser != null);
-            ui.run(() => { });
+            var s = ui.form<settings>();
+            app.log_in(s, "anna", "secret1", true, true, true);
+            ui.returned(s);
             return m;
         }
 

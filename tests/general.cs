@@ -67,8 +67,7 @@ namespace CymeTro.Tests {
                 Assert.True(ui.run(() => ui.ctl<CheckBox>(s, "chb_start_with_windows").Checked));
                 check(s, "chb_start_with_windows", false);
                 app.log_in(s, "anna", "secret1");
-                ui.until(() => !ui.open<settings>() && m._activeuser != null);
-                ui.run(() => { });
+                ui.returned(s);
                 Assert.Null(run_value());
                 Assert.Equal(new Point(300, 200), ui.run(() => m.Location));
                 Assert.False(ui.run(() => m.TopMost));

@@ -85,9 +85,12 @@ namespace CymeTro.Tests {
             Form box = wait(() => forms().LastOrDefault(f => f.GetType().Name == "MessageBoxForm"));
             string text = (string)field(box, "msgbox_text");
             run(() => ((Button[])field(box, "buttons")).First(b => b != null && b.Text == button).PerformClick());
-            until(() => !forms().Contains(box));
+            returned(box);
             return text;
         }
+
+        // the dialog's ShowDialog has returned and its caller gone on: Mono clears Modal only after the dialog's loop
+        public static void returned(Form f) { until(() => !run(() => f.Modal)); }
 
         public static void click(Form f, string name) {
             run(() => { var b = (Button)f.Controls.Find(name, true)[0]; if (!b.Enabled) { throw new InvalidOperationException(name + " is disabled"); } b.PerformClick(); });
@@ -101,14 +104,16 @@ namespace CymeTro.Tests {
 
         // a private handler of a form, called as the user's action calls it
         public static object call(object o, string name, params object[] args) {
-            var mi = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            var mi = method(o, name);
             return run(() => { try { return mi.Invoke(o, args); } catch (TargetInvocationException e) { throw e.InnerException; } });
         }
 
         public static void call_later(object o, string name, params object[] args) {
-            var mi = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            var mi = method(o, name);
             post(() => mi.Invoke(o, args));
         }
+
+        static MethodInfo method(object o, string name) { return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public); }
 
         // a left click on a node of a tree, as TreeView.MouseDown gets it
         public static void click_node(Form f, TreeView tree, TreeNode node) {
@@ -223,10 +228,9 @@ namespace CymeTro.Tests {
         public main start_logged_in(string par_name, string par_password, bool par_auto = false) {
             create_user(par_name, par_password);
             main m = start();
-            log_in(ui.form<settings>(), par_name, par_password, true, true, par_auto);
-            // the dialog's caller has gone on once it sets TopMost back (a fresh control.dat keeps the bar on top)
-            ui.until(() => !ui.open<settings>() && m._activeuser != null && m.TopMost);
-            ui.run(() => { });
+            var s = ui.form<settings>();
+            log_in(s, par_name, par_password, true, true, par_auto);
+            ui.returned(s);
             return m;
         }
 
@@ -248,8 +252,7 @@ namespace CymeTro.Tests {
         // the dialog closed with its close box; what follows it on the UI thread is done on return
         public static void close(Form f) {
             ui.run(() => f.Close());
-            ui.until(() => !ui.forms().Contains(f));
-            ui.run(() => { });
+            ui.returned(f);
         }
 
         public static void type(Form f, string par_name, string par_text) { ui.run(() => ui.ctl<Control>(f, par_name).Text = par_text); }

@@ -14,7 +14,7 @@ namespace CymeTro.Tests {
         static string tree_shape(settings s) { var t = ui.ctl<TreeView>(s, "trv_bookmarks"); return ui.run(() => shape(t.Nodes)); }
 
         static import open_import(settings s) {
-            ui.run(() => { ui.ctl<TabControl>(s, "tabControl1").SelectedIndex = 1; ui.ctl<TabControl>(s, "tbc_system").SelectedTab = ui.ctl<TabPage>(s, "tbp_generel"); });
+            app.tab(s, "tbp_generel");
             ui.click_later(s, "btn_import_bookmarks");
             return ui.form<import>();
         }
@@ -24,26 +24,12 @@ namespace CymeTro.Tests {
             app.type(d, "tbx_file", par_file);
             ui.run(() => { foreach (var c in par_choices) { ((dynamic)d.Controls.Find(c, true)[0]).Checked = !((dynamic)d.Controls.Find(c, true)[0]).Checked; } });
             ui.click(d, "btn_import");
-            ui.until(() => !ui.open<import>());
-        }
-
-        static void folder(settings s, string par_name) {
-            var tree = ui.ctl<TreeView>(s, "trv_bookmarks");
-            ui.run(() => tree.SelectedNode = null);
-            ui.click(s, "btn_newfolder");
-            var f = ui.node(tree, "New folder");
-            ui.run(() => f.EndEdit(true));
-            ui.until(() => s.bl_first_ae);
-            ui.call(s, "trv_bookmarks_AfterLabelEdit", tree, new NodeLabelEditEventArgs(f, par_name));
-            ui.until(() => f.Text == par_name);
-            ui.run(() => tree.SelectedNode = null);
+            ui.returned(d);
         }
 
         static void link(settings s, string par_text, string par_link) {
             ui.run(() => ui.ctl<TreeView>(s, "trv_bookmarks").SelectedNode = null);
-            app.type(s, "tbx_description", par_text);
-            app.type(s, "tbx_link", par_link);
-            ui.click(s, "btn_add");
+            organize.add(s, par_text, par_link);
         }
 
         [Fact]
@@ -69,7 +55,7 @@ namespace CymeTro.Tests {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
                 var s = app.open_settings(m);
-                folder(s, "Work");
+                organize.folder(s, "Work");
                 link(s, "News", "http://127.0.0.1:9/other/");
                 link(s, "Headlines", "http://127.0.0.1:9/news/");
                 run_import(s, file);
@@ -84,7 +70,7 @@ namespace CymeTro.Tests {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
                 var s = app.open_settings(m);
-                folder(s, "Mine");
+                organize.folder(s, "Mine");
                 link(s, "Old", "http://127.0.0.1:9/old/");
                 var d = open_import(s);
                 var folders = ui.ctl<TreeView>(d, "trv_folders");
@@ -92,7 +78,7 @@ namespace CymeTro.Tests {
                 ui.run(() => folders.SelectedNode = folders.Nodes[0].Nodes[0]);
                 app.type(d, "tbx_file", file);
                 ui.click(d, "btn_import");
-                ui.until(() => !ui.open<import>());
+                ui.returned(d);
                 Assert.Equal("Mine[Work[Wiki,Tools[Build]],News],Old", tree_shape(s));
                 run_import(s, file, "chb_clear");
                 Assert.Equal("Work[Wiki,Tools[Build]],News", tree_shape(s));

@@ -59,7 +59,7 @@ namespace CymeTro.Tests {
                 Assert.Equal("secret1", ui.run(() => ui.ctl<TextBox>(s, "tbx_passw").Text));
                 ui.click_later(s, "btn_login");
                 Assert.StartsWith("The server could not carry out the request.", ui.msgbox("OK"));
-                ui.until(() => !ui.open<settings>());
+                ui.returned(s);
                 Assert.True(m.bl_no_db);
                 Assert.Equal("anna", m._activeuser.name);
                 Assert.Equal(3, ui.run(() => m.mnu_main.DropDownItems.Count));

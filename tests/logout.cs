@@ -4,16 +4,12 @@ using Xunit;
 
 namespace CymeTro.Tests {
     public class logout {
-        static void system_tab(settings s) {
-            ui.run(() => ui.ctl<TabControl>(s, "tabControl1").SelectedTab = ui.ctl<TabPage>(s, "tbp_system"));
-        }
-
         [Fact]
         public void log_out_from_the_dialog_keeps_the_dialog_open_for_the_next_log_in() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
                 var s = app.open_settings(m);
-                system_tab(s);
+                app.tab(s, "tbp_system");
                 ui.click(s, "btn_logout");
                 Assert.Null(m._activeuser);
                 Assert.False(ui.run(() => m.mnu_bookmarks.Enabled));
@@ -33,12 +29,13 @@ namespace CymeTro.Tests {
                 a.create_user("bob", "secret2");
                 ui.menu(m.mnu_tools.Items["mnu_tools_logout"]);
                 Assert.Equal("You are logged out. Do you want to close DranoLix WebBookMarks?", ui.msgbox("No"));
-                ui.until(() => m._activeuser == null);
+                Assert.Null(m._activeuser);
                 Assert.True(ui.run(() => m.mnu_tools.Items["mnu_tools_login"].Enabled));
 
                 ui.menu(m.mnu_tools.Items["mnu_tools_login"]);
-                app.log_in(ui.form<settings>(), "bob", "secret2", true, true);
-                ui.until(() => !ui.open<settings>() && m._activeuser != null);
+                var s = ui.form<settings>();
+                app.log_in(s, "bob", "secret2", true, true);
+                ui.returned(s);
                 Assert.Equal("bob", m._activeuser.name);
 
                 var change = (ToolStripMenuItem)m.mnu_tools.Items["mnu_tools_change_user"];
@@ -55,7 +52,7 @@ namespace CymeTro.Tests {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
                 var s = app.open_settings(m);
-                system_tab(s);
+                app.tab(s, "tbp_system");
                 ui.click(s, "btn_logout");
                 ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").Text = "anna");
                 ui.click_later(s, "btn_remove_user");

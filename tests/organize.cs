@@ -11,6 +11,20 @@ namespace CymeTro.Tests {
             ui.click(s, "btn_add");
         }
 
+        // a new folder at the top, named by label edit; nothing selected after it
+        internal static TreeNode folder(settings s, string par_name) {
+            var tree = ui.ctl<TreeView>(s, "trv_bookmarks");
+            ui.run(() => tree.SelectedNode = null);
+            ui.click(s, "btn_newfolder");
+            var f = ui.node(tree, "New folder");
+            ui.run(() => f.EndEdit(true));
+            ui.until(() => s.bl_first_ae);
+            ui.call(s, "trv_bookmarks_AfterLabelEdit", tree, new NodeLabelEditEventArgs(f, par_name));
+            ui.until(() => f.Text == par_name);
+            ui.run(() => tree.SelectedNode = null);
+            return f;
+        }
+
         static string tag(TreeNode n) { return ui.run(() => n.Tag.ToString()); }
 
         [Fact]

@@ -15,10 +15,7 @@ namespace CymeTro.Tests {
                 main m = a.start_logged_in("anna", "secret1", true);
                 var s = app.open_settings(m);
                 var tree = ui.ctl<TreeView>(s, "trv_bookmarks");
-                ui.click(s, "btn_newfolder");
-                var f = ui.node(tree, "New folder");
-                ui.call(s, "trv_bookmarks_AfterLabelEdit", tree, new NodeLabelEditEventArgs(f, "Work"));
-                ui.until(() => f.Text == "Work");
+                var f = organize.folder(s, "Work");
                 ui.click_node(s, tree, f);
                 organize.add(s, "Test site", a.server + "/");
                 long before = new FileInfo(a.file("bookmarks.dat")).Length;
@@ -49,7 +46,7 @@ namespace CymeTro.Tests {
                 Assert.True(ui.open<settings>());
                 ui.post(() => s.Close());
                 ui.msgbox("No");
-                ui.until(() => !ui.open<settings>());
+                ui.returned(s);
                 Assert.DoesNotContain("Dropped", a.login("anna", "secret1"));
 
                 s = app.open_settings(m);
