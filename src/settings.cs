@@ -885,7 +885,9 @@ namespace CymeTro
                 {
                     cbx_user.Text = "";
                     tbx_passw.Text = "";
+                    bl_inside_call = true;
                     cbx_user.Items.RemoveAt(_i);
+                    bl_inside_call = false;
                     break;
                 }
             }

@@ -51,18 +51,24 @@ namespace CymeTro.Tests {
         public void a_saved_user_is_removed_after_the_question() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
+                a.create_user("bob", "secret2");
                 var s = app.open_settings(m);
                 app.tab(s, "tbp_system");
                 ui.click(s, "btn_logout");
-                ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").Text = "anna");
+                app.log_in(s, "bob", "secret2", true, true);
+                ui.until(() => m._activeuser != null);
+                app.tab(s, "tbp_system");
+                ui.click(s, "btn_logout");
+                // picked from the list: Mono raises SelectedIndexChanged when the selected item is removed
+                ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").SelectedItem = "anna");
                 ui.click_later(s, "btn_remove_user");
                 Assert.Equal("Do you want to remove the saved user anna from this computer?", ui.msgbox("Yes"));
-                Assert.Empty(m._users.items);
-                Assert.Empty(ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").Items.Cast<object>().ToArray()));
+                Assert.Equal(new[] { "bob" }, m._users.items.Select(u => u.name));
+                Assert.Equal(new object[] { "bob" }, ui.run(() => ui.ctl<ComboBox>(s, "cbx_user").Items.Cast<object>().ToArray()));
                 ui.run(() => s.Close());
                 m = a.restart();
                 ui.form<settings>();
-                Assert.Empty(m._users.items);
+                Assert.Equal(new[] { "bob" }, m._users.items.Select(u => u.name));
             }
         }
     }
