@@ -62,6 +62,7 @@ namespace CymeTro {
             // 
             // mnu_bookmarks
             // 
+            this.mnu_bookmarks.AllowDrop = true;
             this.mnu_bookmarks.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(186)))), ((int)(((byte)(210)))), ((int)(((byte)(226)))));
             this.mnu_bookmarks.Dock = System.Windows.Forms.DockStyle.None;
             this.mnu_bookmarks.Enabled = false;
