@@ -113,6 +113,29 @@ namespace CymeTro.Tests {
         }
 
         [Fact]
+        public void a_first_drag_dropped_on_the_middle_of_a_folder_with_links_leaves_the_tree_as_it_was() {
+            using (var a = new app()) {
+                main m = a.start_logged_in("anna", "secret1");
+                var s = app.open_settings(m);
+                var tree = ui.ctl<TreeView>(s, "trv_bookmarks");
+                var f = folder(s, "Work");
+                ui.click_node(s, tree, f);
+                add(s, "Wiki", a.server + "/wiki/");
+                ui.run(() => tree.SelectedNode = null);
+                add(s, "Test site", a.server + "/");
+                var data = new DataObject(ui.node(tree, "Test site"));
+                ui.run(() => {
+                    var r = f.Bounds;
+                    Cursor.Position = tree.PointToScreen(new Point(r.X + 4, r.Y + r.Height / 2));
+                });
+                ui.call(s, "trv_bookmarks_DragOver", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                ui.call(s, "trv_bookmarks_DragDrop", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Equal(new[] { "Work", "Test site" }, ui.run(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+                Assert.Equal(new[] { "Wiki" }, ui.run(() => f.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            }
+        }
+
+        [Fact]
         public void the_browser_of_a_link_is_chosen_from_the_list() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");

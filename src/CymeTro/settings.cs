@@ -14,7 +14,7 @@ namespace CymeTro {
 		private main frm_main;
 		public bool bl_browserbox;
 		private string st_nodetext_old;
-		private string st_nodemap;
+		private string st_nodemap = "";
 		private const int in_mapsize = 128;
 		public TreeNode tn_gem_treenode;
 		public TreeNode tn_folder_treenode;
