@@ -1911,7 +1911,9 @@ namespace CymeTro  {
         }
 
         private void ni_minimized_Click(object sender, EventArgs e) {
+            this.Resize -= new EventHandler(this.Form1_Resize);
             this.Show(); this.WindowState = FormWindowState.Normal;
+            this.Resize += new EventHandler(this.Form1_Resize);
         }
         #endregion
 
