@@ -27,6 +27,17 @@ namespace CymeTro.Tests {
 
         static string tag(TreeNode n) { return ui.run(() => n.Tag.ToString()); }
 
+        // a node dragged over the middle of another node of the tree and dropped there
+        static void drag(settings s, TreeView tree, TreeNode par_node, TreeNode par_over) {
+            var data = new DataObject(par_node);
+            ui.run(() => {
+                var r = par_over.Bounds;
+                Cursor.Position = tree.PointToScreen(new Point(r.X + 4, r.Y + r.Height / 2));
+            });
+            ui.call(s, "trv_bookmarks_DragOver", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+            ui.call(s, "trv_bookmarks_DragDrop", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+        }
+
         [Fact]
         public void add_modify_and_delete_a_link_with_its_site_icon() {
             using (var a = new app()) {
@@ -99,13 +110,7 @@ namespace CymeTro.Tests {
                 add(s, "Test site", a.server + "/");
                 var link = ui.node(tree, "Test site");
                 var folder = ui.node(tree, "New folder");
-                var data = new DataObject(link);
-                ui.run(() => {
-                    var r = folder.Bounds;
-                    Cursor.Position = tree.PointToScreen(new Point(r.X + 4, r.Y + r.Height / 2));
-                });
-                ui.call(s, "trv_bookmarks_DragOver", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
-                ui.call(s, "trv_bookmarks_DragDrop", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                drag(s, tree, link, folder);
                 Assert.Equal(1, ui.run(() => tree.Nodes.Count));
                 Assert.NotNull(ui.node(tree, "New folder/Test site"));
                 Assert.Contains(m._teledit.items, e => e.text == "Test site" && e.folder == 1);
@@ -123,13 +128,7 @@ namespace CymeTro.Tests {
                 add(s, "Wiki", a.server + "/wiki/");
                 ui.run(() => tree.SelectedNode = null);
                 add(s, "Test site", a.server + "/");
-                var data = new DataObject(ui.node(tree, "Test site"));
-                ui.run(() => {
-                    var r = f.Bounds;
-                    Cursor.Position = tree.PointToScreen(new Point(r.X + 4, r.Y + r.Height / 2));
-                });
-                ui.call(s, "trv_bookmarks_DragOver", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
-                ui.call(s, "trv_bookmarks_DragDrop", tree, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                drag(s, tree, ui.node(tree, "Test site"), f);
                 Assert.Equal(new[] { "Work", "Test site" }, ui.run(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
                 Assert.Equal(new[] { "Wiki" }, ui.run(() => f.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
             }
