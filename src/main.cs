@@ -1013,13 +1013,14 @@ namespace CymeTro  {
             if (installed_browsers == null) {
                 installed_browsers = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Clients\StartMenuInternet");
             }
-            string[] browser_names = installed_browsers.GetSubKeyNames();
+            string[] browser_names = installed_browsers == null ? new string[0] : installed_browsers.GetSubKeyNames();
             string st_name;
             string st_path;
             for (int i = 0; i < browser_names.Length; i++) {
                 RegistryKey browserKey = installed_browsers.OpenSubKey(browser_names[i]);
                 st_name = (string)(browserKey.GetValue(null));
                 // get the path for browser
+                if (browserKey.OpenSubKey(@"shell\open\command") == null) { continue; }
                 st_path = (string)(browserKey.OpenSubKey(@"shell\open\command").GetValue(null));
                 if (st_path.Substring(0, 1) == "\"") { st_path = st_path.Substring(1); }
                 if (st_path.Length > 1)

@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace CymeTro.Tests {
@@ -14,6 +16,20 @@ namespace CymeTro.Tests {
                 Assert.NotNull(m.ic_online);
                 Assert.NotNull(m.im_iroot);
                 Assert.Equal(2, ui.run(() => m.il_icons.Images.Count));
+            }
+        }
+
+        [Fact]
+        public void a_browser_entry_without_an_open_command_is_passed_over() {
+            const string key = @"SOFTWARE\Clients\StartMenuInternet\nocommand";
+            using (var a = new app()) {
+                Registry.LocalMachine.CreateSubKey(key).SetValue("", "No Command");
+                try {
+                    main m = a.start();
+                    ui.form<settings>();
+                    Assert.Equal(new[] { "Stub Browser" }, m.ls_browsers.Select(b => b.Split('\n')[0]));
+                }
+                finally { Registry.LocalMachine.DeleteSubKeyTree(key); }
             }
         }
     }
