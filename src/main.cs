@@ -963,6 +963,7 @@ namespace CymeTro  {
                 if (fn_check_timeout(st_result))
                 {
                     DranoLixMain.mboxwarn_ok.ShowBox(fn_get_control_text("txtdberror"), st_typewarn);
+                    return;
                 }
             }
             catch {

@@ -79,6 +79,15 @@ namespace CymeTro.Tests {
                 m = a.restart();
                 ui.form<settings>();
                 Assert.Equal(new[] { "English", "Dansk" }, m.ls_languages.ToArray());
+
+                // an update whose list can't be had keeps the table there is
+                a.stop_server();
+                ui.run(() => m.bg_updatelanguage.RunWorkerAsync());
+                Assert.StartsWith("The server could not carry out the request.", ui.msgbox("OK"));
+                ui.msgbox("OK");
+                ui.until(() => !m.bg_updatelanguage.IsBusy);
+                Assert.Contains("<languagename>Dansk</languagename>", File.ReadAllText(a.file("languages.dat")));
+                Assert.Equal("You are logged out. Do you want to close DranoLix WebBookMarks?", ui.run(() => m.fn_get_control_text("txtsignout")));
             }
         }
     }
