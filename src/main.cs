@@ -1499,7 +1499,7 @@ namespace CymeTro  {
                     "&par10=" + ((treeelement)item).pointer.ToString() + "&par11=" + ((treeelement)item).folder.ToString();
                 st_result = fn_webrequest(st_webdata, false);
                 if (!fn_check_response(st_result, "LINK OPRETTET")) {
-                    if (fn_check_response(st_result, "VERSIONSFEJL")) { st_errormsg = fn_get_control_text("txtversion"); return; }
+                    if (fn_check_response(st_result, "VERSIONSFEJL")) { st_errormsg = fn_get_control_text("txtversion"); bl_upload_finish = true; return; }
                     st_errormsg = fn_get_control_text("txtdberror");
                     bl_upload_finish = true; return;
                 }
