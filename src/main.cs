@@ -1439,7 +1439,7 @@ namespace CymeTro  {
                 foreach (Object item in _tel.items) {
                     if (fn_compare_treeel((treeelement) item1, (treeelement) item)) { bl_exist = true; break; }
                 }
-                if (!bl_exist) { item2.action = "I"; nt.items.Add((treeelement)item1); }
+                if (!bl_exist) { ((treeelement)item1).action = "I"; nt.items.Add((treeelement)item1); }
             }
             foreach (Object item1 in _tel.items)
             {
