@@ -554,10 +554,10 @@ namespace CymeTro  {
             string st_xml = sr.ReadToEnd();
             sr.Close();
             fs_in.Close();
-            XmlSerializer xmlS = new XmlSerializer(typeof(treeelements));
+            XmlSerializer xmlS = new XmlSerializer(typeof(treeelementsall));
             using (StringReader reader = new StringReader(st_xml))
             {
-                t = (treeelements)xmlS.Deserialize(reader);
+                foreach (treeelements item in ((treeelementsall)xmlS.Deserialize(reader)).items) { if (_activeuser != null && item.userindex == _activeuser.index && !item.commercial) { t = item; } }
                 return t;
             }
         }
