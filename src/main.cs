@@ -367,19 +367,23 @@ namespace CymeTro  {
         }
 
         public void pr_save_icons() {
-            FileStream fs = File.Create(st_curr_dir + "\\webicons.dat");
-            XmlSerializer xs = new XmlSerializer(ls_webicons.GetType());
-            xs.Serialize(fs, ls_webicons);
-            fs.Close();
+            lock (ls_webicons) {
+                FileStream fs = File.Create(st_curr_dir + "\\webicons.dat");
+                XmlSerializer xs = new XmlSerializer(ls_webicons.GetType());
+                xs.Serialize(fs, ls_webicons);
+                fs.Close();
+            }
         }
 
         public Image fn_get_icon_image_from_list(string par_url) {
             if (par_url == "") { return il_icons.Images[0]; }
             string url = fn_get_main_url(par_url);
             if (ls_webicons != null && ls_webicons.items != null && ls_webicons.items.Count > 0) {
-                foreach (webicon item in ls_webicons.items) {
-                    webicon webi = (webicon)item;
-                    if (url == webi.url) { return webi.icon; }
+                lock (ls_webicons) {
+                    foreach (webicon item in ls_webicons.items) {
+                        webicon webi = (webicon)item;
+                        if (url == webi.url) { return webi.icon; }
+                    }
                 }
             }
             return il_icons.Images[1];
@@ -389,9 +393,11 @@ namespace CymeTro  {
             string url = fn_get_main_url(par_url);
             int inx = 0;
             if (ls_webicons != null && ls_webicons.items != null && ls_webicons.items.Count > 0) {
-                foreach (webicon item in ls_webicons.items) {
-                    webicon webi = (webicon)item;
-                    if (url == webi.url) { return webi.index; }
+                lock (ls_webicons) {
+                    foreach (webicon item in ls_webicons.items) {
+                        webicon webi = (webicon)item;
+                        if (url == webi.url) { return webi.index; }
+                    }
                 }
             }
             if (!par_web) {
@@ -405,19 +411,23 @@ namespace CymeTro  {
                 img = par_image;
             }
             webicon webix = new webicon();
-            if (img == null) {
-                il_icons.Images.Add(il_icons.Images[1]);
-                webix.status = "W";
+            lock (ls_webicons) {
+                // past the indexes that the background icon update has given out
+                while (il_icons.Images.Count <= fn_get_max_index(ls_webicons)) { il_icons.Images.Add(il_icons.Images[1]); }
+                if (img == null) {
+                    il_icons.Images.Add(il_icons.Images[1]);
+                    webix.status = "W";
+                }
+                else {
+                    il_icons.Images.Add(img);
+                    webix.status = "R";
+                }
+                inx = il_icons.Images.Count - 1;
+                webix.index = inx;
+                webix.url = url;
+                webix.icon = (Bitmap)il_icons.Images[inx];
+                ls_webicons.items.Add(webix);
             }
-            else {
-                il_icons.Images.Add(img);
-                webix.status = "R";
-            }
-            inx = il_icons.Images.Count - 1;
-            webix.index = inx;
-            webix.url = url;
-            webix.icon = (Bitmap)il_icons.Images[inx];
-            ls_webicons.items.Add(webix);
             return inx;
         }
 
@@ -1638,8 +1648,10 @@ namespace CymeTro  {
                             if (img != null) {
                                 item1.icon = img;
                                 item1.status = "R";
-                                item1.index = fn_get_max_index(ls_webicons) + 1;
-                                ls_webicons.items.Add(item1);
+                                lock (ls_webicons) {
+                                    item1.index = fn_get_max_index(ls_webicons) + 1;
+                                    ls_webicons.items.Add(item1);
+                                }
                                 bl_changeicons = true;
                             }
                         }
@@ -1662,8 +1674,10 @@ namespace CymeTro  {
                             if (img != null) {
                                 item1.icon = img;
                                 item1.status = "R";
-                                item1.index = fn_get_max_index(ls_webicons) + 1;
-                                ls_webicons.items.Add(item1);
+                                lock (ls_webicons) {
+                                    item1.index = fn_get_max_index(ls_webicons) + 1;
+                                    ls_webicons.items.Add(item1);
+                                }
                                 bl_changeicons = true;
                             }
                         }
@@ -1702,8 +1716,10 @@ namespace CymeTro  {
 
         public int fn_get_max_index(webicons par_webicons) {
             int in_res = 1;
-            foreach (Object item in par_webicons.items) {
-                if (((webicon)item).index > in_res) { in_res = ((webicon)item).index; }
+            lock (par_webicons) {
+                foreach (Object item in par_webicons.items) {
+                    if (((webicon)item).index > in_res) { in_res = ((webicon)item).index; }
+                }
             }
             return in_res;
         }
