@@ -444,8 +444,10 @@ namespace CymeTro  {
             try {
                 WebRequest wr = WebRequest.Create(par_webresp + "/favicon.ico");
                 wr.Timeout = 5000;
-                img = Image.FromStream(wr.GetResponse().GetResponseStream());
-                if (img != null) { img = new Bitmap(img, new Size(16, 16)); }
+                using (WebResponse wresp = wr.GetResponse()) {
+                    img = Image.FromStream(wresp.GetResponseStream());
+                    if (img != null) { img = new Bitmap(img, new Size(16, 16)); }
+                }
             }
             catch {
                 img = null;
@@ -495,10 +497,12 @@ namespace CymeTro  {
             var r = WebRequest.Create(par_webaddress + "/favicon.ico");
             r.Timeout = 5000;
             try {
-                img = Image.FromStream(r.GetResponse().GetResponseStream());
-                if (img != null) {
-                    if (img.Size == new Size(16, 16)) { return img; }
-                    return new Bitmap(img, new Size(16, 16));
+                using (WebResponse wresp = r.GetResponse()) {
+                    img = Image.FromStream(wresp.GetResponseStream());
+                    if (img != null) {
+                        if (img.Size == new Size(16, 16)) { return new Bitmap(img); }
+                        return new Bitmap(img, new Size(16, 16));
+                    }
                 }
             }
             catch {
@@ -532,11 +536,13 @@ namespace CymeTro  {
             }
             Image img = null;
             try {
-                img = Image.FromStream(WebRequest.Create(st_url).GetResponse().GetResponseStream());
-                if (img != null) {
-                    if (img.Size != new Size(16, 16)) { ico.icon = new Bitmap(img, new Size(16, 16)); }
-                    else { ico.icon = (Bitmap)img; }
-                    return ico;
+                using (WebResponse wresp = WebRequest.Create(st_url).GetResponse()) {
+                    img = Image.FromStream(wresp.GetResponseStream());
+                    if (img != null) {
+                        if (img.Size != new Size(16, 16)) { ico.icon = new Bitmap(img, new Size(16, 16)); }
+                        else { ico.icon = new Bitmap(img); }
+                        return ico;
+                    }
                 }
             }
             catch {
