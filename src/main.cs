@@ -1279,7 +1279,7 @@ namespace CymeTro  {
         }
 
         public void pr_open_link(ToolStripMenuItem par_menuitem, bool par_multi) {
-            treeelement item = new treeelement();
+            treeelement item = null;
             int inx = Convert.ToInt32(par_menuitem.Tag.ToString().Substring(0, par_menuitem.Tag.ToString().IndexOf("|")));
             treeelements tel = new treeelements();
             if (inx < 0) { tel = _telcomm; inx = -inx; } else { tel = _tel; }
