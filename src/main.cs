@@ -1568,6 +1568,7 @@ namespace CymeTro  {
            Bitmap bmp_instance = new Bitmap(20, 20);
            Graphics graphics = Graphics.FromImage(bmp_instance);
            graphics.DrawImage(par_bitmap, new Rectangle(0, 2, 16, 16), new Rectangle(0, 0, 16, 16), GraphicsUnit.Pixel);
+           graphics.Dispose();
            return bmp_instance;
         }
 
