@@ -1778,8 +1778,9 @@ namespace CymeTro  {
                 if (!bg_updateicons.IsBusy) { bl_onlywaiting = true; if (par_action == "LOGON") { bl_onlywaiting = false; } bg_updateicons.RunWorkerAsync(); }
 
             }
-            catch
+            catch (Exception ex)
             {
+                DranoLixMain.mboxwarn_ok.ShowBox(ex.Message, st_typewarn);
             }
             this.AllowDrop = true;
             if (bl_userchanged) { pr_save_users(); }
