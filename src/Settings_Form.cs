@@ -496,7 +496,8 @@ namespace CymeTro
                 if (intlin < 0) { DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtimper"), frm_main.st_typewarn); return false; }
                 int intetaglin = st_bookmarks.ToUpper().IndexOf("</A>", intlin) - intlin;
                 int intfold = st_bookmarks.ToUpper().IndexOf("<DT><H", intnext);
-                int intetagfold = st_bookmarks.ToUpper().IndexOf("</H", intfold) - intfold;
+                int intetagfold = -1;
+                if (intfold > 0) { intetagfold = st_bookmarks.ToUpper().IndexOf("</H", intfold) - intfold; }
                 while (intlin > 0 | intfold > 0)
                 {
                     if ((intlin < intfold && intlin > 0) | intfold == -1)

@@ -86,6 +86,18 @@ namespace CymeTro.Tests {
         }
 
         [Fact]
+        public void a_file_of_links_without_folders_is_imported() {
+            using (var a = new app()) {
+                main m = a.start_logged_in("anna", "secret1");
+                var s = app.open_settings(m);
+                string links = Path.Combine(a.dir, "links.html");
+                File.WriteAllText(links, "<DL><p>\n<DT><A HREF=\"http://127.0.0.1:9/wiki/\">Wiki</A>\n<DT><A HREF=\"http://127.0.0.1:9/news/\">News</A>\n</DL><p>\n");
+                run_import(s, links);
+                Assert.Equal("Wiki,News", tree_shape(s));
+            }
+        }
+
+        [Fact]
         public void no_path_a_missing_file_a_file_without_links_and_a_damaged_file_each_give_their_message() {
             using (var a = new app()) {
                 main m = a.start_logged_in("anna", "secret1");
