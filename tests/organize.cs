@@ -58,6 +58,10 @@ namespace CymeTro.Tests {
                 app.type(s, "tbx_link", a.server + "/other/");
                 ui.click(s, "btn_modify");
                 Assert.Equal("1\n" + a.server + "/other/\nSTANDARD", tag(n));
+                ui.click_node(s, tree, n);
+                app.type(s, "tbx_link", "http://127.0.0.1:9/");
+                ui.click(s, "btn_modify");
+                Assert.True(ui.run(() => n.ImageIndex != icon && n.SelectedImageIndex == n.ImageIndex));
 
                 ui.click_node(s, tree, n);
                 ui.click_later(s, "btn_delete_l");

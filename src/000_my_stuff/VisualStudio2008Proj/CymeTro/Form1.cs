@@ -859,6 +859,7 @@ namespace CymeTro
             }
             Int32 ll_index = Convert.ToInt32(frm_main.fn_get_data_from_tag(trv_bookmarks.SelectedNode.Tag.ToString())[0]);
             trv_bookmarks.SelectedNode.ImageIndex = frm_main.fn_get_icon_from_list(tbx_link.Text, true, null);
+            trv_bookmarks.SelectedNode.SelectedImageIndex = trv_bookmarks.SelectedNode.ImageIndex;
             String ls_browser = "STANDARD";
             if (lbl_selected_browser.Text != frm_main.fn_get_control_text("lbl_selected_browser"))
                 ls_browser = lbl_selected_browser.Text;
