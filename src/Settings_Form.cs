@@ -55,7 +55,7 @@ namespace CymeTro
         {
             if (e.Data.GetDataPresent(typeof(TreeNode)) == false)
             {
-                if (frm_main._activeuser == null || frm_main._activeuser.index == 0) { return; }
+                if (frm_main._activeuser == null || frm_main._activeuser.index == 0 || !e.Data.GetDataPresent(DataFormats.Text)) { return; }
                 this.tbx_link.Text = (string)(e.Data.GetData(DataFormats.Text).ToString());
                 this.tbx_description.Text = "";
                 if (tn_folder_treenode != null) { trv_bookmarks.SelectedNode = tn_folder_treenode; }
@@ -304,6 +304,7 @@ namespace CymeTro
         public bool fn_duplicate(TreeNode par_parent, TreeNode par_moving, DragEventArgs par_e)
         {
             //cannot have duplicates
+            if (par_moving == null) { return false; }
             if (par_parent == null)
             {
                 foreach (TreeNode tn_comp in trv_bookmarks.Nodes)

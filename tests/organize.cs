@@ -121,20 +121,48 @@ namespace CymeTro.Tests {
             }
         }
 
+        // the dialog of a user logged in, with the folder Work holding the link Wiki
+        static settings work_with_wiki(app a, out TreeView tree, out TreeNode par_folder) {
+            var s = app.open_settings(a.start_logged_in("anna", "secret1"));
+            tree = ui.ctl<TreeView>(s, "trv_bookmarks");
+            par_folder = folder(s, "Work");
+            ui.click_node(s, tree, par_folder);
+            add(s, "Wiki", a.server + "/wiki/");
+            return s;
+        }
+
         [Fact]
         public void a_first_drag_dropped_on_the_middle_of_a_folder_with_links_leaves_the_tree_as_it_was() {
             using (var a = new app()) {
-                main m = a.start_logged_in("anna", "secret1");
-                var s = app.open_settings(m);
-                var tree = ui.ctl<TreeView>(s, "trv_bookmarks");
-                var f = folder(s, "Work");
-                ui.click_node(s, tree, f);
-                add(s, "Wiki", a.server + "/wiki/");
+                TreeView tree; TreeNode f;
+                var s = work_with_wiki(a, out tree, out f);
                 ui.run(() => tree.SelectedNode = null);
                 add(s, "Test site", a.server + "/");
                 drag(s, tree, ui.node(tree, "Test site"), f);
                 Assert.Equal(new[] { "Work", "Test site" }, ui.run(() => tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
                 Assert.Equal(new[] { "Wiki" }, ui.run(() => f.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+            }
+        }
+
+        [Fact]
+        public void a_link_dragged_in_over_the_nodes_is_dropped_into_the_folder_and_data_without_text_is_not() {
+            using (var a = new app()) {
+                TreeView tree; TreeNode f;
+                var s = work_with_wiki(a, out tree, out f);
+                ui.call(s, "trv_bookmarks_DragDrop", tree, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { "/tmp/a.html" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Assert.Equal("", ui.run(() => ui.ctl<TextBox>(s, "tbx_link").Text));
+
+                var data = new DataObject(DataFormats.Text, a.server + "/news/");
+                var e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Link, DragDropEffects.Link);
+                ui.call(s, "trv_bookmarks_DragEnter", tree, e);
+                foreach (var over in new[] { ui.node(tree, "Work/Wiki"), f }) {
+                    ui.run(() => { var r = over.Bounds; Cursor.Position = tree.PointToScreen(new Point(r.X + 4, r.Y + 2)); });
+                    ui.call(s, "trv_bookmarks_DragOver", tree, e);
+                    Assert.Equal(DragDropEffects.Link, e.Effect);
+                }
+                ui.call(s, "trv_bookmarks_DragDrop", tree, e);
+                Assert.Equal(a.server + "/news/", ui.run(() => ui.ctl<TextBox>(s, "tbx_link").Text));
+                Assert.Equal(f, ui.run(() => tree.SelectedNode));
             }
         }
 
