@@ -90,5 +90,26 @@ namespace CymeTro.Tests {
                 Assert.Equal("You are logged out. Do you want to close DranoLix WebBookMarks?", ui.run(() => m.fn_get_control_text("txtsignout")));
             }
         }
+
+        [Fact]
+        public void a_saved_user_without_a_saved_password_logs_in_only_with_the_password_typed() {
+            using (var a = new app()) {
+                a.create_user("anna", "secret1");
+                main m = a.start();
+                var s = ui.form<settings>();
+                app.log_in(s, "anna", "secret1", true);
+                ui.returned(s);
+                s = app.open_settings(m);
+                app.tab(s, "tbp_system");
+                ui.click(s, "btn_logout");
+                Assert.Equal("", ui.run(() => ui.ctl<TextBox>(s, "tbx_passw").Text));
+                app.log_in(s, "anna", "wrong", true);
+                Assert.Equal("The password is wrong.", ui.msgbox("OK"));
+                Assert.Null(m._activeuser);
+                app.log_in(s, "anna", "secret1", true);
+                ui.until(() => m._activeuser != null);
+                Assert.Equal("anna", m._activeuser.name);
+            }
+        }
     }
 }

@@ -259,17 +259,18 @@ namespace CymeTro
             }
             l_user.autologin = chb_auto_login.Checked;
             l_user.savepassword = chb_save_passw.Checked;
+            String st_passw_saved = l_user.password;
             if (l_user.index == 0)
             {
                 l_user.name = st_name;
-                l_user.password = tbx_passw.Text;
             }
+            l_user.password = tbx_passw.Text;
             frm_main.pr_login(l_user, chb_save_user.Checked);
             if (frm_main._activeuser == null || frm_main._activeuser.index == 0)
             {
                 if (frm_main.bl_no_db)
                 {
-                    if (tbx_passw.Text == l_user.password)
+                    if (l_user.index != 0 && tbx_passw.Text == st_passw_saved)
                     {
                         frm_main._activeuser = l_user;
                         frm_main.pr_load_bookmarks(l_user.index);
