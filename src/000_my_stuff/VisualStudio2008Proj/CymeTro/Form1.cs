@@ -349,8 +349,8 @@ namespace CymeTro
                         }
                         break;
                     }
-                    this.ActiveControl = btn_logout;
                 }
+                this.ActiveControl = btn_logout;
             }
             // all user setting on user bookmarks are disabled and cleared
             foreach (Control lc in tbp_user_data.Controls)
