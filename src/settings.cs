@@ -340,7 +340,7 @@ namespace CymeTro
             {
                 DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtdberror"), frm_main.st_typewarn);
             }
-            tbx_new_user.Focus();
+            tbx_corr_user.Focus();
         }
         #endregion TAB ORGANIZE
 
