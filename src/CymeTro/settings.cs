@@ -179,6 +179,7 @@ namespace CymeTro {
 
 			frm_main.st_settings = "CANCEL";
 			this.Closing += new CancelEventHandler(pr_formclosing);
+			this.FormClosed += delegate { rk_startwithwindows.Close(); };
 			this.Load += new EventHandler(pr_form_load);
 
 			trv_bookmarks.ImageList = frm_main.il_icons;
