@@ -116,6 +116,7 @@ namespace CymeTro
                     int ypos_mouse = trv_bookmarks.PointToClient(Cursor.Position).Y - tn_over.Bounds.Top;
                     Size sz_tn = trv_bookmarks.ImageList.Images[tn_over.ImageIndex].Size;
                     Graphics grp = this.trv_bookmarks.CreateGraphics();
+                    grp.Dispose();
                     if (tn_over.ImageIndex > 0)
                     {
                         tn_parent = tn_over.Parent;
@@ -245,7 +246,8 @@ namespace CymeTro
             int xs_taken = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
             int x = par_nodeover.Bounds.Left - xs_taken;
             int x2 = trv_bookmarks.Width - 4;
-            grp.DrawLine(new Pen(Color.Black, 2), new Point(x, par_nodeover.Bounds.Top), new Point(x2, par_nodeover.Bounds.Top));
+            using (Pen pn = new Pen(Color.Black, 2)) { grp.DrawLine(pn, new Point(x, par_nodeover.Bounds.Top), new Point(x2, par_nodeover.Bounds.Top)); }
+            grp.Dispose();
         }
         private void pr_drawbottomline(TreeNode par_nodeover, TreeNode par_parentdd)
         {
@@ -255,7 +257,8 @@ namespace CymeTro
             if (par_parentdd != null) { x = par_parentdd.Bounds.Left - (trv_bookmarks.ImageList.Images[par_parentdd.ImageIndex].Size.Width + 8); }
             else { x = par_nodeover.Bounds.Left - xs_taken; }
             int x2 = trv_bookmarks.Width - 4;
-            grp.DrawLine(new Pen(Color.Black, 2), new Point(x, par_nodeover.Bounds.Bottom), new Point(x2, par_nodeover.Bounds.Bottom));
+            using (Pen pn = new Pen(Color.Black, 2)) { grp.DrawLine(pn, new Point(x, par_nodeover.Bounds.Bottom), new Point(x2, par_nodeover.Bounds.Bottom)); }
+            grp.Dispose();
         }
 
         private void pr_drawtopline(TreeNode par_nodeover)
@@ -264,7 +267,8 @@ namespace CymeTro
             int xs_taken = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
             int x = par_nodeover.Bounds.Left - xs_taken;
             int x2 = trv_bookmarks.Width - 4;
-            grp.DrawLine(new Pen(Color.Black, 2), new Point(x, par_nodeover.Bounds.Top), new Point(x2, par_nodeover.Bounds.Top));
+            using (Pen pn = new Pen(Color.Black, 2)) { grp.DrawLine(pn, new Point(x, par_nodeover.Bounds.Top), new Point(x2, par_nodeover.Bounds.Top)); }
+            grp.Dispose();
         }
 
         private void pr_drawtriangle(TreeNode par_nodeover)
@@ -279,6 +283,7 @@ namespace CymeTro
             arr[4] = new Point(x, par_nodeover.Bounds.Y + (par_nodeover.Bounds.Height / 2) - 5);
             this.Refresh();
             grp.FillPolygon(Brushes.Black, arr);
+            grp.Dispose();
         }
 
         private void pr_setnewnm(TreeNode par_node, bool par_below)

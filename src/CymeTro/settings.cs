@@ -580,8 +580,9 @@ namespace CymeTro {
 			int _imagetreeviewsize = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
 			int _iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
 			int _iRightPos = trv_bookmarks.Width - 4;
-			g.DrawLine(new Pen(Color.Black, 2), new Point(_iLeftPos, par_nodeover.Bounds.Top),
-				new Point(_iRightPos, par_nodeover.Bounds.Top));
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Top),
+				new Point(_iRightPos, par_nodeover.Bounds.Top)); }
+			g.Dispose();
 		}
 
 		private void pr_drawleafbottomplaceholders(TreeNode par_nodeover, TreeNode par_parentdragdrop) {
@@ -595,8 +596,9 @@ namespace CymeTro {
 				_iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
 			}
 			int _iRightPos = trv_bookmarks.Width - 4;
-			g.DrawLine(new Pen(Color.Black, 2), new Point(_iLeftPos, par_nodeover.Bounds.Bottom),
-				new Point(_iRightPos, par_nodeover.Bounds.Bottom));
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Bottom),
+				new Point(_iRightPos, par_nodeover.Bounds.Bottom)); }
+			g.Dispose();
 		}
 
 		private void pr_drawfoldertopplaceholders(TreeNode par_nodeover) {
@@ -604,7 +606,8 @@ namespace CymeTro {
 			int _imagetreeviewsize = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
 			int _iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
 			int _iRightPos = trv_bookmarks.Width - 4;
-			g.DrawLine(new Pen(Color.Black, 2), new Point(_iLeftPos, par_nodeover.Bounds.Top), new Point(_iRightPos, par_nodeover.Bounds.Top));
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Top), new Point(_iRightPos, par_nodeover.Bounds.Top)); }
+			g.Dispose();
 		}
 
 		private void pr_drawaddtofolderplaceholder(TreeNode par_nodeover) {
@@ -617,6 +620,7 @@ namespace CymeTro {
 			new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2-5)};
 			Refresh();
 			g.FillPolygon(Brushes.Black, ponits);
+			g.Dispose();
 		}
 
 		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage")]
