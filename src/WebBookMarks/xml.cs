@@ -176,8 +176,9 @@ namespace CymeTro {
                     this.icon = null;
                 }
                 else {
-                    using (var ms = new MemoryStream(value)) {
-                        this.icon = new Bitmap(ms);
+                    using (var ms = new MemoryStream(value))
+                    using (var bm = new Bitmap(ms)) {
+                        this.icon = new Bitmap(bm);
                     }
                 }
             }
@@ -218,8 +219,9 @@ namespace CymeTro {
                 }
                 else
                 {
-                    using (var ms = new MemoryStream(value)) {
-                        this.icon = new Bitmap(ms);
+                    using (var ms = new MemoryStream(value))
+                    using (var bm = new Bitmap(ms)) {
+                        this.icon = new Bitmap(bm);
                     }
                 }
             }
