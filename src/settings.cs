@@ -1,909 +1,783 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
+using System.Text;
+using System.Net.Mail;
+using System.ComponentModel;
 
-namespace CymeTro
-{
-    public partial class settings : Form
-    {
-        #region FORGOT PASSW
-        void btn_forgot_passw_Click(object sender, EventArgs e)
-        {
-            string st_data = "";
-            try
-            {
-                st_data = frm_main.fn_webrequest("userforgotpass.php?par1=" + frm_main.fn_text2ascii(tbx_forgot_pass_email.Text) + "&par2=" + frm_main.fn_text2ascii(cbx_gen_language.SelectedItem.ToString()), true);
-                if (frm_main.fn_check_timeout(st_data))
-                    cbx_user.Focus();
-            }
-            catch
-            {
-                st_data = "Fejl i DB";
-            }
-            if (st_data.IndexOf("MAIL SENT") != -1)
-            {
-                DranoLixMain.mboxinfo.ShowBox(frm_main.fn_get_control_text("txtforgot").Replace("¤",fn_get_result(st_data, "email")), frm_main.st_typeinfo);
-                tbx_forgot_pass_email.Text = "";
-                cbx_user.Focus();
-                return;
-            }
-            if (st_data.IndexOf("EMAIL FINDES IKKE") != -1)
-            {
-                DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtemailnotex"), frm_main.st_typewarn);
-            }
-            else
-            {
-                DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtdberror"), frm_main.st_typewarn);
-            }
-            tbx_forgot_pass_email.Focus();
-        }
-        #endregion
+using Microsoft.Win32;
 
-        #region LOGIN  
-        void btn_login_Click(object sender, EventArgs e)
-        {
-            pr_login();
-            if (frm_main._activeuser == null)
-                return;
-            if (frm_main.st_action_form2 == "LOGIN")
-                Close();
-            chb_openallintabs.Enabled = true;
-            chb_showlink.Enabled = true;
-            chb_openallintabs.Checked = frm_main._activeuser.openalloption;
-            chb_showlink.Checked = frm_main._activeuser.showlink;
-            btn_remove_user.Enabled = false;
-            pr_load_users();
-        }
-        #endregion
+namespace CymeTro {
+	public partial class settings : Form {
+		private main frm_main;
+		public bool bl_browserbox;
+		private string st_nodetext_old;
+		private string st_nodemap = "";
+		private const int in_mapsize = 128;
+		public TreeNode tn_gem_treenode;
+		public TreeNode tn_folder_treenode;
+		public TreeNode tn_clicknode;
+		public DateTime dt_edit;
+		public string st_path;
+		public Image im_work;
+		public ListViewItem li_work;
+		public bool bl_inside_call;
+		public bool bl_keys;
+		public bool bl_user_call;
+		public bool bl_close;
+		public bool bl_save_user;
+		public bool bl_save_passw;
+		public bool bl_auto_login;
+		public string st_bookmarks;
+		public string st_form3_report;
+		public string st_form3_fname;
+		public string st_form3_ftag;
+		public bool bl_form3_clear;
+		public bool bl_form3_name_skip;
+		public bool bl_form3_name_rename;
+		public bool bl_form3_merge;
+		public bool bl_form3_folder_rename;
+		public bool bl_form3_link_skip;
+		public string st_form3_lang_form3;
+		public string st_form3_lang_btn_import;
+		public string st_form3_lang_openfile;
+		public string st_form3_lang_fileerror;
+		public string st_form3_lang_textwarning;
+		public string st_form3_lang_label_bookmarks;
+		public string st_form3_lang_gb_bexist;
+		public string st_form3_lang_gb_fexist;
+		public string st_form3_lang_gb_lexist;
+		public string st_form3_lang_chb_clear;
+		public string st_form3_lang_chb_name_skip;
+		public string st_form3_lang_chb_name_rename;
+		public string st_form3_lang_chb_merge;
+		public string st_form3_lang_chb_folder_rename;
+		public string st_form3_lang_chb_link_skip;
+		public string st_form3_txtpthnot;
+		public string st_form3_txtfldnot;
+		public string st_form3_txtfilnot;
+		public string st_form3_txtdrvnot;
+		public string st_form3_txtfillbl;
+		public string st_form3_txtallfil;
+		public Image im_iroot;
+		public TreeNode tn_work;
+		public TreeNode tn_gem;
+		public DateTime dt_gem;
+		public List<TreeNode> li_treenodes;
+		private IContainer components;
+		private PictureBox pbx_logo;
+		private TabControl tabControl1;
+		private TabPage tbp_organize;
+		private Label label4;
+		private Label label5;
+		private Label lbl_folder;
+		private Button btn_save;
+		private Button btn_add;
+		private Label label3;
+		private TextBox tbx_link;
+		private Label label2;
+		private Label label1;
+		private TextBox tbx_description;
+		private TabPage tbp_system;
+		private TabControl tbc_system;
+		private TabPage tbp_login;
+		private Label label7;
+		private Label label15;
+		private TextBox tbx_forgot_pass_email;
+		private Button btn_login;
+		private Button btn_forgot_passw;
+		private ComboBox cbx_user;
+		private Button btn_logout;
+		private CheckBox chb_save_user;
+		private CheckBox chb_auto_login;
+		private TextBox tbx_passw;
+		private CheckBox chb_save_passw;
+		private Label label8;
+		private TabPage tbp_user_data;
+		private Label label58;
+		private ComboBox cbx_language;
+		private Button btn_update;
+		private Label label14;
+		private Label label13;
+		private TextBox tbx_corr_passw_2;
+		private TextBox tbx_corr_passw_1;
+		private Label label12;
+		private TextBox tbx_corr_email;
+		private Label label16;
+		private TextBox tbx_corr_user;
+		private TabPage tbp_new_user;
+		private Label label70;
+		private ComboBox cbx_new_language;
+		private Label label6;
+		private Label label9;
+		private Button btn_create_user;
+		private TextBox tbx_new_passw_2;
+		private TextBox tbx_new_passw_1;
+		private Label label10;
+		private TextBox tbx_new_email;
+		private TextBox tbx_new_user;
+		private Label label11;
+		private TabPage tbp_generel;
+		private CheckBox chb_always_save_geom;
+		private CheckBox chb_topmost;
+		private Label label71;
+		private ComboBox cbx_gen_language;
+		private CheckBox chb_save_geom;
+		private TabPage tbp_about;
+		private Label label74;
+		private Label label75;
+		private Label label17;
+		private Button btn_newfolder;
+		private Button btn_delete_l;
+		private Button btn_delete_f;
+		private BackgroundWorker bg_loadpage;
+		private Button btn_modify;
+		private System.Windows.Forms.Timer tm_loadimages;
+		private CheckBox chb_showlink;
+		private PictureBox pbx_comboboxarrow;
+		private ListView lvi_browserlist;
+		private ColumnHeader t;
+		private Button btn_import_bookmarks;
+		public TreeView trv_bookmarks;
+		private PictureBox pbx_browser;
+		private Label lbl_selected_browser;
+		private TextBox tbx_browser;
+		private CheckBox chb_start_with_windows;
+		private CheckBox chb_openallintabs;
+		private PictureBox pbx_eye_con;
+		private PictureBox pbx_eye_mod_b;
+		private PictureBox pbx_eye_mod_a;
+		private PictureBox pbx_eye_new_b;
+		private PictureBox pbx_eye_new_a;
+		private Label lbl_capslock_login;
+		private Label lbl_capslock_mod;
+		private Label lbl_capslock_new;
+		private CheckBox chb_show_eye;
+		private System.Windows.Forms.Timer tm_flash_text;
+		private TextBox tbx_border_01;
+		private TextBox tbx_border_02;
+		private Button btn_remove_user;
 
-        #region LOGOUT
-        void btn_logout_Click(object sender, EventArgs e)
-        {
-            pr_make_elements();
-            if (!fn_compare_tree(frm_main._teledit, frm_main._tel))
-            {
-                if (DranoLixMain.mboxwarn_yn.ShowBox(frm_main.fn_get_control_text("txtlogoutwarn"), frm_main.st_typewarn) != "YES")
-                    return;
-            }
-            frm_main.bl_change = true;
+		private RegistryKey rk_startwithwindows = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+		public StringBuilder sb_nodemap = new StringBuilder();
+		public bool bl_first = true;
+		public bool bl_first_ae = true;
+		public string st_gem_passw = "";
+		public Color cl_disable = Color.FromArgb(186, 210, 226);
+		public Color cl_focused = Color.FromArgb(231, 239, 255);
 
-            frm_main.pr_logout();
-            frm_main.bl_change = false;
-            chb_auto_login.Checked = false;
-            chb_save_passw.Checked = false;
-            chb_save_user.Checked = false;
-            chb_openallintabs.Checked = false;
-            chb_showlink.Checked = false;
-            chb_openallintabs.Enabled = false;
-            chb_showlink.Enabled = false;
-            tbx_passw.Text = "";
-            string st_username = cbx_user.Text;
-            pr_disable_tbps();
-            cbx_user.Text = st_username;
-            frm_main._teledit = null;
-            frm_main.pr_changeusers();
-            pr_check_bookm_buttons();
+		public settings(Form par_form) {
 
-            foreach (user _user in frm_main._users.items)
-            {
-                if (cbx_user.Text == _user.name)
-                {
-                    chb_save_user.Checked = true;
-                    chb_save_passw.Checked = _user.savepassword;
-                    chb_auto_login.Checked = _user.autologin;
-                    if (_user.savepassword)
-                        tbx_passw.Text = _user.password;
-                    btn_remove_user.Enabled = true;
-                    break;
-                }
-            }
-            ActiveControl = cbx_user;
-        }
-        #endregion
+			InitializeComponent();
+			mousedownfilter _filter = new mousedownfilter(this);
+			_filter.ev_formclicked += new EventHandler(pr_formclicked);
+			Application.AddMessageFilter(_filter);
 
-        #region TB GENERAL
-        void tbx_forgot_pass_email_TextChanged(object sender, EventArgs e)
-        {
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            if (fn_check_email(tbx_forgot_pass_email.Text))
-                btn_forgot_passw.Enabled = true;
-            else
-                btn_forgot_passw.Enabled = false;
-            bl_inside_call = false;
-        }
+			frm_main = (main)(object)par_form;
 
-        void tbx_newusertab(object sender, EventArgs e)
-        {
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            bool bl_enable = true;
-            TextBox tbx_sender = (TextBox)sender;
-            pr_onlyonespace(tbx_sender);
-            if (tbx_new_user.Text.Trim() == "")
-                bl_enable = false;
-            if (!fn_check_email(tbx_new_email.Text))
-                bl_enable = false;
-            if (tbx_new_passw_1.Text != tbx_new_passw_2.Text | tbx_new_passw_1.Text.Trim() == "")
-                bl_enable = false;
+			frm_main.st_settings = "CANCEL";
+			this.Closing += new CancelEventHandler(pr_formclosing);
+			this.FormClosed += delegate { rk_startwithwindows.Close(); };
+			this.Load += new EventHandler(pr_form_load);
 
-            btn_create_user.Enabled = bl_enable;
-            bl_inside_call = false;
-        }
+			trv_bookmarks.ImageList = frm_main.il_icons;
+			im_iroot = frm_main.im_iroot;
 
-        void tbx_userdatatab(object sender, EventArgs e)
-        {
-            TextBox tbx_sender = (TextBox)sender;
-            pr_onlyonespace(tbx_sender);
-            pr_check_corr_buttons();
-        }
-        #endregion
+			lvi_browserlist.Items.Clear();
+			lvi_browserlist.SmallImageList = frm_main.il_browserimages;
 
-        #region TAB USER PASSW
-        void cbx_user_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            if (bl_inside_call)
-                return;
-            foreach (user _user in frm_main._users.items)
-            {
-                if (cbx_user.SelectedItem.ToString().ToUpper() == _user.name.ToUpper())
-                {
-                    bl_user_call = true;
-                    chb_save_user.Checked = true;
-                    chb_save_passw.Checked = _user.savepassword;
-                    chb_auto_login.Checked = _user.autologin;
-                    tbx_passw.Text = "";
-                    if (_user.savepassword)
-                        tbx_passw.Text = _user.password;
-                    bl_user_call = false;
-                    break;
-                }
-            }
-            if (cbx_user.Text == "" | tbx_passw.Text == "" | (frm_main._activeuser != null && frm_main._activeuser.index != 0))
-                btn_login.Enabled = false;
-            else
-                btn_login.Enabled = true;
-            if (!bl_keys)
-                ActiveControl = tbx_passw;
-        }
+			frm_main.ls_browsers.Clear();
+			frm_main.il_browserimages.Images.Clear();
+			frm_main.il_browserimages.Images.Add(frm_main.fn_modify_icon(frm_main.bm_defaultbrowser));
+			frm_main.il_browserimages.Images.Add(frm_main.fn_modify_icon(frm_main.bm_defaultbrowserx));
 
-        void tbx_passw_TextChanged(object sender, EventArgs e)
-        {
-            if (cbx_user.Text == "" | tbx_passw.Text == "" | (frm_main._activeuser != null && frm_main._activeuser.index != 0))
-                btn_login.Enabled = false;
-            else
-                btn_login.Enabled = true;
+			li_work = new ListViewItem();
+			li_work.ImageIndex = 0;
+			li_work.Text = frm_main.fn_get_control_text("lbl_selected_browser");
+			pr_set_image(frm_main.il_browserimages.Images[0], frm_main.im_brbck);
+			lbl_selected_browser.Text = li_work.Text;
+			lvi_browserlist.Items.Add(li_work);
 
-            if (bl_user_call)
-                return;
-            st_gem_passw = tbx_passw.Text;
-        }
+			btn_add.Image = frm_main.im_baddd;
+			btn_modify.Image = frm_main.im_bmodd;
+			btn_delete_l.Image = frm_main.im_bdeld;
+			btn_newfolder.Image = frm_main.im_nflde;
+			btn_delete_f.Image = frm_main.im_fdeld;
+			btn_save.Image = frm_main.im_saned;
+            pbx_comboboxarrow.Image = frm_main.im_cbalm;
+			if (rk_startwithwindows.GetValue("CymeTro") == null) {
+				chb_start_with_windows.Checked = false;
+			}
+			else {
+				chb_start_with_windows.Checked = true;
+			}
+			pr_set_eye(frm_main._controledit.showeye);
 
-        void cbx_user_TextChanged(object sender, EventArgs e)
-        {
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            pr_onlyonespace();
-            bool bl_found = false;
-            foreach (user _user in frm_main._users.items)
-            {
-                if (cbx_user.Text.ToUpper() == _user.name.ToUpper())
-                {
-                    bl_found = true;
-                    bl_user_call = true;
-                    chb_save_user.Checked = true;
-                    chb_save_passw.Checked = _user.savepassword;
-                    chb_auto_login.Checked = _user.autologin;
-                    tbx_passw.Text = "";
-                    if (_user.savepassword)
-                        tbx_passw.Text = _user.password;
-                    bl_user_call = false;
-                    break;
-                }
-            }
-            btn_remove_user.Enabled = bl_found & frm_main._activeuser == null;
-            if (cbx_user.Text == "" | tbx_passw.Text == "" | (frm_main._activeuser != null && frm_main._activeuser.index != 0))
-                btn_login.Enabled = false;
-            else
-                btn_login.Enabled = true;
-            if (bl_found)
-            {
-                bl_inside_call = false;
-                return;
-            }
-            chb_save_user.Checked = bl_save_user;
-            chb_save_passw.Checked = bl_save_passw;
-            chb_auto_login.Checked = bl_auto_login;
-            tbx_passw.Text = st_gem_passw;
-            bl_inside_call = false;
-        }
-        #endregion TAB USER PASSW
+			frm_main.pr_get_browsers();
+			foreach (string a in frm_main.ls_browsers) {
+				li_work = new ListViewItem();
+				li_work.ImageIndex = Convert.ToInt32(a.Substring(a.LastIndexOf('\n') + 1));
+				li_work.Text = a.Substring(0, a.IndexOf('\n'));
+				lvi_browserlist.Items.Add(li_work);
+			}
+			int in_size = lvi_browserlist.Items.Count * 20 + 10;
+			if (in_size > 200) {
+				in_size = 200;
+			}
+			lvi_browserlist.Size = new Size(lvi_browserlist.Size.Width, in_size);
 
-        #region TAB ORGANIZE
+			pr_load_users();
 
-        void icb_browser_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            pr_check_bookm_buttons();
-        }
+			foreach (object a in frm_main.ls_languages) {
+				cbx_gen_language.Items.Add(a.ToString());
+				cbx_new_language.Items.Add(a.ToString());
+				cbx_language.Items.Add(a.ToString());
+			}
+			cbx_gen_language.SelectedItem = frm_main._control.defaultlanguage;
+			cbx_new_language.SelectedItem = frm_main._control.defaultlanguage;
 
-        void lbl_folder_TextChanged(object sender, EventArgs e)
-        {
-            if (lbl_folder.Text == "")
-                trv_bookmarks.SelectedNode = null;
-            pr_check_bookm_buttons();
-        }
+			chb_always_save_geom.Checked = frm_main._control.savelastposition;
+			chb_save_geom.Checked = frm_main.bl_save_position;
+			chb_topmost.Checked = frm_main._control.ontop;
+			chb_show_eye.Checked = frm_main._control.showeye;
 
-        void btn_delete_l_Click(object sender, EventArgs e)
-        {
-            if (trv_bookmarks.SelectedNode == null)
-                return;
-            if (trv_bookmarks.SelectedNode.ImageIndex == 0)
-                return;
-            if (DranoLixMain.mboxwarn_yn.ShowBox(frm_main.fn_get_control_text("txtdelwarn").Replace("¤",trv_bookmarks.SelectedNode.Text), frm_main.st_typewarn) != "YES")
-                return;
-            trv_bookmarks.SelectedNode.Remove();
-            tbx_description.Text = "";
-            tbx_link.Text = "";
-            pr_set_image(frm_main.il_browserimages.Images[0], frm_main.im_brbck);
-            lbl_selected_browser.Text = frm_main.fn_get_control_text("lbl_selected_browser");
-            ActiveControl = tbx_description;
-            pr_make_elements();
-            btn_save.Enabled = !fn_compare_tree(frm_main._teledit, frm_main._tel);
-        }
+			pr_check_bookm_buttons();
 
-        void btn_delete_f_Click(object sender, EventArgs e)
-        {
-            if (trv_bookmarks.SelectedNode == null)
-                return;
-            if (trv_bookmarks.SelectedNode.ImageIndex != 0)
-                return;
-            string st_tekst = frm_main.fn_get_control_text("txtdelfoldempt").Replace("¤",trv_bookmarks.SelectedNode.Text);
-            if (trv_bookmarks.SelectedNode.Nodes.Count > 0)
-                st_tekst = frm_main.fn_get_control_text("txtdelfoldfull").Replace("¤",trv_bookmarks.SelectedNode.Text);
-            if (DranoLixMain.mboxwarn_yn.ShowBox(st_tekst, frm_main.st_typewarn) != "YES")
-                return;
-            trv_bookmarks.SelectedNode.Remove();
-            lbl_folder.Text = "";
-            pr_make_elements();
-            btn_save.Enabled = !fn_compare_tree(frm_main._teledit, frm_main._tel);
-            tbx_description.Text = "";
-            tbx_link.Text = "";
-            pr_set_image(frm_main.il_browserimages.Images[0], frm_main.im_brbck);
-            lbl_selected_browser.Text = frm_main.fn_get_control_text("lbl_selected_browser");
-            ActiveControl = tbx_description;
-        }
-        void btn_update_Click(object sender, EventArgs e)
-        {
-            tbx_corr_user.Text = tbx_corr_user.Text.Trim();
-            tbx_corr_email.Text = tbx_corr_email.Text.ToLower().Trim();
-            string st_data = null;
-            try
-            {
-                st_data = frm_main.fn_webrequest("userupdate.php?par1=" + frm_main._activeuser.index.ToString() + "&par2=&par3=" + frm_main.fn_text2ascii(frm_main._activeuser.password) + "&par4=" + frm_main.fn_text2ascii(tbx_corr_user.Text) + "&par5=" + frm_main.fn_text2ascii(tbx_corr_passw_1.Text) + "&par6=" + frm_main.fn_text2ascii(tbx_corr_email.Text) + "&par7=" + frm_main.fn_text2ascii(cbx_language.Text), true);
-                if (frm_main.fn_check_timeout(st_data))
-                    tbx_corr_user.Focus();
-            }
-            catch
-            {
-                st_data = "Fejl i DB";
-            }
-            if (st_data.IndexOf("RETTELSE OK") != -1)
-            {
-                if (cbx_language.Text != frm_main._activeuser.language)
-                {
-                    frm_main._activeuser.language = cbx_language.Text;
-                    frm_main.pr_set_curr_language(cbx_language.Text);
-                    frm_main.pr_set_language();
-                    pr_set_language();
-                }
-                string st_text = frm_main.fn_get_control_text("txtuserchange").Replace("¤",frm_main._activeuser.name);
-                if (tbx_corr_user.Text != frm_main._activeuser.name)
-                {
-                    st_text = frm_main.fn_get_control_text("txtuserchangename").Replace("¤1",tbx_corr_user.Text).Replace("¤2",frm_main._activeuser.name);
-                }
-                DranoLixMain.mboxinfo.ShowBox(st_text, frm_main.st_typeinfo);
-                frm_main._activeuser.name = tbx_corr_user.Text;
-                frm_main._activeuser.language = cbx_language.SelectedItem.ToString();
-                frm_main._activeuser.password = tbx_corr_passw_1.Text;
-                frm_main._activeuser.email = tbx_corr_email.Text;
-                bool bl_change = false;
-                cbx_user.Items.Clear();
-                foreach (var _with1 in frm_main._users.items)
-                {
-                    if (_with1.index == frm_main._activeuser.index)
-                    {
-                        _with1.name = tbx_corr_user.Text;
-                        _with1.language = cbx_language.SelectedItem.ToString();
-                        _with1.password = tbx_corr_passw_1.Text;
-                        _with1.email = tbx_corr_email.Text;
-                        bl_change = true;
-                    }
-                    cbx_user.Items.Add(_with1.name);
-                }
-                if (bl_change)
-                {
-                    frm_main.pr_save_users();
-                }
-                cbx_user.Text = frm_main._activeuser.name;
-                btn_update.Enabled = false;
-                return;
-            }
-            if (st_data.IndexOf("RETTELSE FINDES") != -1)
-            {
-                DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtuserexist").Replace("¤",tbx_corr_user.Text), frm_main.st_typeinfo);
-            }
-            else
-            {
-                DranoLixMain.mboxwarn_ok.ShowBox(frm_main.fn_get_control_text("txtdberror"), frm_main.st_typewarn);
-            }
-            tbx_corr_user.Focus();
-        }
-        #endregion TAB ORGANIZE
+			pr_set_language();
 
-        #region GENERAL
-        void cbx_gen_language_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            frm_main._controledit.defaultlanguage = cbx_gen_language.SelectedItem.ToString();
-            cbx_new_language.SelectedItem = cbx_gen_language.SelectedItem.ToString();
-            if (bl_inside_call)
-                return;
-            if (frm_main._activeuser != null && frm_main._activeuser.index != 0)
-                return;
-            frm_main.pr_set_curr_language(cbx_gen_language.SelectedItem.ToString());
-            frm_main.pr_set_language();
-            pr_set_language();
-        }
+			if (frm_main.bl_no_db) {
+				cbx_user.DropDownStyle = ComboBoxStyle.DropDownList;
+			}
+			else {
+				cbx_user.DropDownStyle = ComboBoxStyle.DropDown;
+			}
 
-        void tbx_passw_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            if (e.KeyChar != (char)13)
-                return;
-            if (tbx_passw.Text == "" | cbx_user.Text == "" | btn_login.Enabled == false)
-                return;
-            btn_login.PerformClick();
-        }
+			if (frm_main._activeuser == null || frm_main._activeuser.index == 0) {
+				pr_disable_tbps();
+				tabControl1.SelectedTab = tbp_system;
+				if (frm_main.st_data_form2 != "") { //laatste ingelogde gebruiker aangeven
+					cbx_user.SelectedItem = frm_main.st_data_form2;
+					ActiveControl = tbx_passw;
+				}
+			}
+			else {
+				chb_showlink.Checked = frm_main._activeuser.showlink;
+				chb_openallintabs.Checked = frm_main._activeuser.openalloption;
 
-        void chb_save_geom_CheckedChanged(object sender, EventArgs e)
-        {
-            frm_main.bl_save_position = chb_save_geom.Checked;
-            if (bl_inside_call)
-                return;
-            if (chb_save_geom.Checked)
-            {
-                bl_inside_call = true;
-                chb_always_save_geom.Checked = false;
-                bl_inside_call = false;
-            }
-        }
+				if (frm_main.bl_no_db) {
+					chb_openallintabs.Enabled = false;
+					chb_showlink.Enabled = false;
+					pr_disable_tbps();
+					cbx_user.SelectedItem = frm_main._activeuser.name;
+					tabControl1.SelectedTab = tbp_system;
+					btn_logout.Enabled = true;
+				}
+				else {
+					pr_enable_tbps();
+					cbx_user.SelectedItem = frm_main._activeuser.name;
+					tbx_corr_user.Text = frm_main._activeuser.name;
+					tbx_corr_email.Text = frm_main._activeuser.email;
+					tbx_corr_passw_1.Text = frm_main._activeuser.password;
+					tbx_corr_passw_2.Text = frm_main._activeuser.password;
+					cbx_language.SelectedItem = frm_main._activeuser.language;
+					cbx_user.Text = frm_main._activeuser.name;
+					foreach (user _u in frm_main._users.items) {
+						if (cbx_user.Text.ToString() == _u.name) {
+							chb_save_user.Checked = true;
+							chb_save_passw.Checked = _u.savepassword;
+							chb_auto_login.Checked = _u.autologin;
+							break;
+						}
+					}
 
-        void chb_always_save_geom_CheckedChanged(object sender, EventArgs e)
-        {
-            frm_main._controledit.savelastposition = chb_always_save_geom.Checked;
-            if (bl_inside_call)
-                return;
-            if (chb_always_save_geom.Checked)
-            {
-                bl_inside_call = true;
-                chb_save_geom.Checked = false;
-                bl_inside_call = false;
-            }
-        }
+					pr_make_treeview();
 
-        void chb_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            if (e.KeyChar != ' ')
-            {
-                ActiveControl = tbx_passw;
-                tbx_passw.Text = e.KeyChar.ToString();
-                tbx_passw.SelectionStart = tbx_passw.Text.Length;
-                tbx_passw.SelectionLength = 0;
-            }
-        }
-        #endregion
+					if (frm_main.st_action_form2 == "ADDLINK") {
+						tabControl1.SelectedTab = tbp_organize;
+						tbx_link.Text = frm_main.st_data_form2;
+						tbx_description.Text = "";
+						ActiveControl = tbx_description;
+						this.Load += delegate { bg_loadpage.RunWorkerAsync(); }; // its title is set through Invoke, which needs the handle
+					}
+				}
+			}
+			if (frm_main.bg_updateicons.IsBusy) {
+				tm_loadimages.Enabled = true;
+			}
+		}
 
-        #region IMAGES
-        void tm_loadimages_Tick(object sender, EventArgs e)
-        {
-            if (frm_main.bg_updateicons.IsBusy)
-                return;
-            tm_loadimages.Enabled = false;
-            string st_url;
-            foreach (TreeNode _trn in trv_bookmarks.Nodes)
-            {
-                if (_trn.ImageIndex == 0)
-                {
-                    pr_load_icons_to_treenodes(_trn);
-                }
-                else
-                {
-                    st_url = frm_main.fn_get_data_from_tag(_trn.Tag.ToString())[1];
-                    _trn.ImageIndex = frm_main.fn_get_icon_from_list(st_url, false, null);
-                }
-            }
-        }
-        #endregion
-        private void cbx_language_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            pr_check_corr_buttons();
-        }
-        #region BROWSERLIST
-        public int fn_get_browserlistindex(string par_text)
-        {
-            foreach (ListViewItem _lvi in lvi_browserlist.Items)
-            {
-                if (_lvi.Text == par_text)
-                    return _lvi.Index;
-            }
-            return 0;
-        }
-        public void pr_handle_browserlist(bool par_keyfocused, bool par_hoover, bool par_list_visible, bool par_enabled)
-        {
-            if (par_enabled == false)
-            {
-                tbx_border_02.Enabled = false;
-                lbl_selected_browser.BackColor = cl_disable;
-                pbx_browser.Image = frm_main.im_brbde;
-                pbx_comboboxarrow.Image = frm_main.im_cbade;
-                lvi_browserlist.Visible = false;
-                return;
-            }
-            tbx_border_02.Enabled = true;
-            if (lbl_selected_browser.Text == null | lbl_selected_browser.Text == "")
-                lbl_selected_browser.Text = frm_main.fn_get_control_text("lbl_selected_browser");
-            Image _im;
-            if (par_keyfocused | par_list_visible)
-            {
-                lbl_selected_browser.BackColor = cl_focused;
-                _im = frm_main.im_brbfo;
-            }
-            else
-            {
-                lbl_selected_browser.BackColor = Color.White;
-                _im = frm_main.im_brbck;
-            }
-            Image _imi = frm_main.bm_defaultbrowser;
-            Image _imix = frm_main.bm_defaultbrowserx;
-            for (int _f = 0; _f < lvi_browserlist.Items.Count; _f++)
-            {
-                if (lvi_browserlist.Items[_f].Text == lbl_selected_browser.Text)
-                {
-                    _imi = frm_main.il_browserimages.Images[lvi_browserlist.Items[_f].ImageIndex];
-                    break;
-                }
-            }
-            if (par_list_visible)
-            {
-                pbx_comboboxarrow.Image = frm_main.im_cbapr;
-            }
-            else
-            {
-                if (par_hoover & par_keyfocused)
-                    pbx_comboboxarrow.Image = frm_main.im_cbahf;
-                else if (par_hoover | par_keyfocused)
-                {
-                    if (par_hoover)
-                        pbx_comboboxarrow.Image = frm_main.im_cbaho;
-                    else
-                        pbx_comboboxarrow.Image = frm_main.im_cbafo;
-                }
-                else
-                {
-                    pbx_comboboxarrow.Image = frm_main.im_cbalm;
-                }
-            }
-            pr_set_image(_imi, _im);
-        }
+		public string fn_isnull(string par_string) {
+			if (par_string == null) {
+				return "";
+			}
+			else {
+				return par_string;
+			}
 
-        void lvi_browserlist_MouseClick(object sender, MouseEventArgs e)
-        {
-            if (lvi_browserlist.SelectedItems == null || lvi_browserlist.SelectedItems.Count == 0)
-                return;
-            lbl_selected_browser.Text = lvi_browserlist.SelectedItems[0].Text;
-            pr_handle_browserlist(true, false, false, true);
-            lvi_browserlist.Visible = false;
-            pr_check_bookm_buttons();
-            tbx_browser.Text = lvi_browserlist.Items.IndexOf(lvi_browserlist.SelectedItems[0]).ToString();
-            tbx_browser.Focus();
-        }
-        void lvi_browserlist_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            if (lvi_browserlist.SelectedItems == null || lvi_browserlist.SelectedItems.Count == 0)
-                return;
-            if (e.KeyChar == (char)13 | e.KeyChar == (char)10)
-            {
-                lbl_selected_browser.Text = lvi_browserlist.SelectedItems[0].Text;
-                pr_handle_browserlist(true, false, false, true);
-                lvi_browserlist.Visible = false;
-                pr_check_bookm_buttons();
+		}
 
-                tbx_browser.Text = lvi_browserlist.Items.IndexOf(lvi_browserlist.SelectedItems[0]).ToString();
-                tbx_browser.Focus();
-            }
-        }
-        public void pr_formclicked(object sender, EventArgs e)
-        {
-            if (frm_main._activeuser == null || frm_main._activeuser.index == 0)
-                return;
-            if (lvi_browserlist.Visible == false)
-                return;
-            if (bl_browserbox)
-                return;
-            lvi_browserlist.Visible = false;
-            ActiveControl = tbx_browser;
-            pr_handle_browserlist(true, false, false, true);
-        }
-        #endregion
+		public string fn_build_tag(int par_index, string par_link, string par_browser) {
+			return par_index.ToString() + "\n" + par_link.Trim() + "\n" + par_browser;
+		}
 
-       
-        #region ICONS FOR BUTTONS
-        private void btn_add_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_add.Enabled)
-                btn_add.Image = frm_main.im_badde;
-            else
-                btn_add.Image = frm_main.im_baddd;
-        }
+		public bool fn_browser_compare(string par_selected, string par_browser) {
+			if (par_selected == par_browser) {
+				return true;
+			}
+			if (par_selected == frm_main.fn_get_control_text("lbl_selected_browser") & par_browser == "STANDARD") {
+				return true;
+			}
+			return false;
+		}
 
-        private void btn_modify_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_modify.Enabled)
-                btn_modify.Image = frm_main.im_bmode;
-            else
-                btn_modify.Image = frm_main.im_bmodd;
-        }
+		public string fn_get_result(string par_string, string par_label) {
+			int _start = par_string.IndexOf("(" + par_label + ")");
+			if (_start == -1) {
+				return "";
+			}
+			else {
+				_start = _start + par_label.Length + 2;
+			}
+			int _count = par_string.IndexOf("(/" + par_label + ")") - _start;
+			if (_count < 1) {
+				return "";
+			}
+			else {
+				return par_string.Substring(_start, _count);
+			}
+		}
 
-        private void btn_delete_l_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_delete_l.Enabled)
-                btn_delete_l.Image = frm_main.im_bdele;
-            else
-                btn_delete_l.Image = frm_main.im_bdeld;
-        }
+		public void pr_load_users() {
+			bl_inside_call = true;
+			string st_user = "";
+			string st_user_select = "";
+			if (frm_main._users.items.Count == 0) {
+				st_user = cbx_user.Text;
+				cbx_user.Items.Clear();
+				cbx_user.Text = st_user;
+				bl_inside_call = false;
+				return;
+			}
+			st_user = cbx_user.Text;
+			if (cbx_user.SelectedIndex != -1) {
+				st_user_select = cbx_user.SelectedItem.ToString();
+			}
+			cbx_user.Items.Clear();
+			foreach (user u in frm_main._users.items) {
+				cbx_user.Items.Add(u.name);
+			}
+			if (st_user_select == "") {
+				cbx_user.Text = st_user;
+			}
+			else {
+				cbx_user.SelectedItem = st_user_select;
+			}
+			bl_inside_call = false;
+		}
 
-        private void btn_newfolder_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_newfolder.Enabled)
-                btn_newfolder.Image = frm_main.im_nflde;
-            else
-                btn_newfolder.Image = frm_main.im_nfldd;
-        }
+		public void pr_check_corr_buttons() {
+			bool bl_active = true;
+			if (frm_main._activeuser == null || frm_main._activeuser.index == 0) {
+				btn_update.Enabled = false;
+				return;
+			}
+			if (tbx_corr_user.Text.Trim() == "") {
+				bl_active = false;
+			}
+			if (!fn_check_email(tbx_corr_email.Text)) {
+				bl_active = false;
+			}
+			if (tbx_corr_passw_1.Text != tbx_corr_passw_2.Text | tbx_corr_passw_1.Text.Trim() == "") {
+				bl_active = false;
+			}
+			if (tbx_corr_user.Text.Trim() == frm_main._activeuser.name & tbx_corr_email.Text == frm_main._activeuser.email && tbx_corr_passw_1.Text == frm_main._activeuser.password && cbx_language.Text == frm_main._activeuser.language) {
+				bl_active = false;
+			}
 
-        private void btn_delete_f_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_delete_f.Enabled)
-                btn_delete_f.Image = frm_main.im_fdele;
-            else
-                btn_delete_f.Image = frm_main.im_fdeld;
-        }
+			btn_update.Enabled = bl_active;
+		}
 
-        private void btn_save_EnabledChanged(object sender, EventArgs e)
-        {
-            if (btn_save.Enabled)
-                btn_save.Image = frm_main.im_sanee;
-            else
-                btn_save.Image = frm_main.im_saned;
-        }
-        #endregion
+		public void pr_check_bookm_buttons() {
+			bool bl_activeadd = true;
+			bool bl_activemodify = true;
+			bool bl_activedeletefolder = true;
+			bool bl_activedeletelink = true;
+			List<string> ls_data = new List<string>();
 
-        #region IMPORT BOOKMARKS
-        void btn_import_bookmarks_Click(object sender, EventArgs e)
-        {
-            import frm_imp = new import(this);
-            frm_imp.ShowDialog();
-            if (st_form3_report == "CANCEL")
-                return;
-            pr_make_elements();
-            btn_save.Enabled = !(fn_compare_tree(frm_main._teledit, frm_main._tel));
-            tabControl1.SelectedTab = tbp_organize;
-        }
-        #endregion
+			if (tbx_description.Text.Trim() == "" | tbx_link.Text.Trim() == "") {
+				bl_activeadd = false;
+				bl_activemodify = false;
+				bl_activedeletelink = false;
+			}
+			if (trv_bookmarks.SelectedNode != null && trv_bookmarks.SelectedNode.ImageIndex != 0) {
+				ls_data = frm_main.fn_get_data_from_tag(trv_bookmarks.SelectedNode.Tag.ToString());
+				if (tbx_description.Text.Trim() != trv_bookmarks.SelectedNode.Text.Trim() | tbx_link.Text.Trim() != ls_data[1].Trim() | !fn_browser_compare(lbl_selected_browser.Text, ls_data[2].Trim())) {
+					bl_activedeletelink = false;
+				}
+			}
+			else {
+				bl_activemodify = false;
+				bl_activedeletelink = false;
+			}
+			if (trv_bookmarks.SelectedNode == null || ((trv_bookmarks.SelectedNode.ImageIndex != 0) && (trv_bookmarks.SelectedNode.Parent == null))) {
+				foreach (TreeNode _tln in trv_bookmarks.Nodes) {
+					if (_tln.ImageIndex != 0 & _tln.Text.ToUpper().Trim() == tbx_description.Text.ToUpper().Trim()) {
+						bl_activeadd = false;
+					}
+				}
+			}
+			else {
+				if (trv_bookmarks.SelectedNode.ImageIndex == 0) {
+					foreach (TreeNode _tln in trv_bookmarks.SelectedNode.Nodes) {
+						if (_tln.ImageIndex != 0 & _tln.Text.ToUpper().Trim() == tbx_description.Text.ToUpper().Trim()) {
+							bl_activeadd = false;
+						}
+					}
+				}
+				else {
+					foreach (TreeNode _tln in trv_bookmarks.SelectedNode.Parent.Nodes) {
+						if (_tln.ImageIndex != 0 & _tln.Text.ToUpper().Trim() == tbx_description.Text.ToUpper().Trim()) {
+							bl_activeadd = false;
+						}
+					}
+				}
+			}
 
-        #region DRAG-N-DROP
-        void Form2_DragEnter(object sender, DragEventArgs e)
-        {
-            if (frm_main._activeuser == null || frm_main._activeuser.index == 0)
-                return;
-            if (e.Data.GetDataPresent(DataFormats.Text))
-                e.Effect = DragDropEffects.Link;
-            else
-                e.Effect = DragDropEffects.None;
-        }
+			if (trv_bookmarks.SelectedNode == null || trv_bookmarks.SelectedNode.ImageIndex == 0) {
+				bl_activemodify = false;
+			}
+			else {
+				if (trv_bookmarks.SelectedNode.Text != tbx_description.Text.Trim()) {
+					bl_activemodify = false;
+				}
+				string st_work_l = frm_main.fn_get_data_from_tag(trv_bookmarks.SelectedNode.Tag.ToString())[1];
+				string st_work_b = frm_main.fn_get_data_from_tag(trv_bookmarks.SelectedNode.Tag.ToString())[2];
+				if (st_work_l == tbx_link.Text & fn_browser_compare(lbl_selected_browser.Text, st_work_b)) {
+					bl_activemodify = false;
+				}
+				string st_work = "";
+				if (trv_bookmarks.SelectedNode.Parent != null) {
+					st_work = trv_bookmarks.SelectedNode.Parent.Text;
+				}
+				if (st_work != lbl_folder.Text) {
+					bl_activemodify = false;
+				}
+			}
 
-        void Form2_DragDrop(object sender, DragEventArgs e)
-        {
-            if (frm_main._activeuser == null || frm_main._activeuser.index == 0)
-                return;
-            tbx_link.Text = e.Data.GetData(DataFormats.Text).ToString();
-            tbx_description.Text = "";
-            Activate();
-            ActiveControl = tbx_description;
-            bg_loadpage.RunWorkerAsync();
-        }
-        #endregion
+			if (trv_bookmarks.SelectedNode == null || trv_bookmarks.SelectedNode.ImageIndex != 0) {
+				bl_activedeletefolder = false;
+			}
 
-        #region BROWSER LIST MOUSE
-        void tbx_browser_KeyDown(object sender, KeyEventArgs e)
-        {
-            int _i;
-            try
-            {
-                _i = Convert.ToInt32(tbx_browser.Text);
-            }
-            catch
-            {
-                _i = 0;
-            }
-            if (e.KeyCode == Keys.Down | e.KeyCode == Keys.Right)
-                _i++;
-            if (e.KeyCode == Keys.Up | e.KeyCode == Keys.Left)
-                _i--;
-            if (_i < 0)
-                _i = 0;
-            if (_i >= lvi_browserlist.Items.Count)
-                _i = lvi_browserlist.Items.Count - 1;
-            if (e.KeyValue < 65 | e.KeyValue > 90)
-                lbl_selected_browser.Text = lvi_browserlist.Items[_i].Text;
-            else
-            {
-                _i = -1;
-                foreach (ListViewItem _lvi in lvi_browserlist.Items)
-                {
-                    if (_lvi.Text.Length > 0)
-                    {
-                        if (_lvi.Text.Substring(0, 1) == ((char)e.KeyValue).ToString())
-                        {
-                            lbl_selected_browser.Text = _lvi.Text;
-                            _i = _lvi.Index;
-                            break;
-                        }
-                    }
-                }
-            }
-            if (_i == -1)
-                return;
-            pr_handle_browserlist(true, false, false, true);
-            pr_check_bookm_buttons();
+			btn_add.Enabled = bl_activeadd;
+			btn_modify.Enabled = bl_activemodify;
+			btn_delete_f.Enabled = bl_activedeletefolder;
+			btn_delete_l.Enabled = bl_activedeletelink;
+		}
 
-            tbx_browser.Text = _i.ToString();
-        }
+		public void pr_set_image(Image par_image_browser, Image par_image_bck) {
+			if (par_image_browser == null) {
+				pbx_browser.Image = par_image_bck;
+				return;
+			}
+			Bitmap _bmp = new Bitmap(32, 25);
+			using (Graphics g = Graphics.FromImage(_bmp)) {
+				g.DrawImage(par_image_bck, new Point(0, 0));
+				g.DrawImage(par_image_browser, new Point(5, 4));
+			}
+			pbx_browser.Image = _bmp;
+		}
 
-        void tbx_browser_Enter(object sender, EventArgs e)
-        {
-            pr_handle_browserlist(true, false, false, true);
-        }
+		public string fn_new_folder() {
+			if (trv_bookmarks.SelectedNode == null) {
+				return fn_new_folder_name(null);
+			}
+			if (trv_bookmarks.SelectedNode.ImageIndex == 0) {
+				return fn_new_folder_name(trv_bookmarks.SelectedNode);
+			}
+			else {
+				if (trv_bookmarks.SelectedNode.Parent == null) {
+					return fn_new_folder_name(null);
+				}
+				else {
+					return fn_new_folder_name(trv_bookmarks.SelectedNode.Parent);
+				}
+			}
+		}
 
-        void tbx_browser_Leave(object sender, EventArgs e)
-        {
-            pr_handle_browserlist(false, false, false, true);
-        }
+		public string fn_short(string par_text) {
+			if (par_text.Length > 60) {
+				return par_text.Substring(0, 55) + "[...]";
+			}
+			else {
+				return par_text;
+			}
+		}
 
-        void pbx_comboboxarrow_MouseEnter(object sender, EventArgs e)
-        {
-            bl_browserbox = true;
-            if (lvi_browserlist.Visible == true)
-                return;
-            pr_handle_browserlist(tbx_browser.Focused, true, false, true);
-        }
+		public string fn_new_folder_name(TreeNode par_node) {
+			string st_name = "New folder";
+			int in_index = 0;
+			bool bl_double = true;
+			if (par_node == null) {
+				while (bl_double) {
+					if (in_index == 0) {
+						st_name = "New folder";
+					}
+					else {
+						st_name = "New folder (" + in_index.ToString() + ")";
+					}
+					bl_double = false;
+					foreach (TreeNode _tln in trv_bookmarks.Nodes) {
+						if (_tln.Text == st_name) {
+							bl_double = true;
+						}
+					}
+					in_index = in_index + 1;
+				}
+			}
+			else {
+				while (bl_double) {
+					if (in_index == 0) {
+						st_name = "New folder";
+					}
+					else {
+						st_name = "New folder (" + in_index.ToString() + ")";
+					}
+					bl_double = false;
+					foreach (TreeNode _tln in par_node.Nodes) {
+						if (_tln.Text == st_name) {
+							bl_double = true;
+						}
+					}
+					in_index = in_index + 1;
+				}
+			}
+			return st_name;
+		}
 
-        void pbx_comboboxarrow_MouseLeave(object sender, EventArgs e)
-        {
-            bl_browserbox = false;
-            if (lvi_browserlist.Visible == true)
-                return;
-            pr_handle_browserlist(tbx_browser.Focused, false, false, true);
-        }
+		private void pr_afteredit(TreeNode par_node) {
+			bl_first_ae = true;
+			par_node.Text = st_nodetext_old;
+			if (trv_bookmarks.SelectedNode == null) {
+				this.lbl_folder.Text = "";
+				pr_set_image(frm_main.il_browserimages.Images[0], frm_main.im_brbck);
+				lbl_selected_browser.Text = frm_main.fn_get_control_text("lbl_selected_browser");
+			}
+			if (bl_first) {
+				bl_first = false;
+			}
+			else {
+				trv_bookmarks.LabelEdit = false;
+				bl_first = true;
+			}
+			pr_make_elements();
+			btn_save.Enabled = !fn_compare_tree(frm_main._teledit, frm_main._tel);
+		}
 
-        void lbl_selected_browser_MouseClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button != MouseButtons.Left)
-                return;
-            pr_click_browser(false);
-        }
+		private void pr_drawleaftopplaceholders(TreeNode par_nodeover) {
+			Graphics g = trv_bookmarks.CreateGraphics();
+			int _imagetreeviewsize = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
+			int _iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
+			int _iRightPos = trv_bookmarks.Width - 4;
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Top),
+				new Point(_iRightPos, par_nodeover.Bounds.Top)); }
+			g.Dispose();
+		}
 
-        void pbx_comboboxarrow_MouseClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button != MouseButtons.Left)
-                return;
-            pr_click_browser(true);
-        }
+		private void pr_drawleafbottomplaceholders(TreeNode par_nodeover, TreeNode par_parentdragdrop) {
+			Graphics g = trv_bookmarks.CreateGraphics();
+			int _imagetreeviewsize = (trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width) + 8;
+			int _iLeftPos;
+			if (par_parentdragdrop != null) {
+				_iLeftPos = par_parentdragdrop.Bounds.Left - ((trv_bookmarks.ImageList.Images[par_parentdragdrop.ImageIndex].Size.Width) + 8);
+			}
+			else {
+				_iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
+			}
+			int _iRightPos = trv_bookmarks.Width - 4;
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Bottom),
+				new Point(_iRightPos, par_nodeover.Bounds.Bottom)); }
+			g.Dispose();
+		}
 
-        void pbx_browser_MouseClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button != MouseButtons.Left)
-                return;
-            pr_click_browser(false);
-        }
+		private void pr_drawfoldertopplaceholders(TreeNode par_nodeover) {
+			Graphics g = trv_bookmarks.CreateGraphics();
+			int _imagetreeviewsize = trv_bookmarks.ImageList.Images[par_nodeover.ImageIndex].Size.Width + 8;
+			int _iLeftPos = par_nodeover.Bounds.Left - _imagetreeviewsize;
+			int _iRightPos = trv_bookmarks.Width - 4;
+			using (Pen pn = new Pen(Color.Black, 2)) { g.DrawLine(pn, new Point(_iLeftPos, par_nodeover.Bounds.Top), new Point(_iRightPos, par_nodeover.Bounds.Top)); }
+			g.Dispose();
+		}
 
-        void pbx_browser_MouseEnter(object sender, EventArgs e)
-        {
-            bl_browserbox = true;
-        }
+		private void pr_drawaddtofolderplaceholder(TreeNode par_nodeover) {
+			Graphics g = trv_bookmarks.CreateGraphics();
+			int _iRightPos = par_nodeover.Bounds.Right + 6;
+			Point[] ponits  ={new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2+4), 
+			new Point(_iRightPos,par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2+4),
+			new Point(_iRightPos - 4, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2),
+			new Point(_iRightPos - 4, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2-1),
+			new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2-5)};
+			Refresh();
+			g.FillPolygon(Brushes.Black, ponits);
+			g.Dispose();
+		}
 
-        void pbx_browser_MouseLeave(object sender, EventArgs e)
-        {
-            bl_browserbox = false;
-        }
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage")]
+		private static extern int in_sendmessage(IntPtr hWnd,
+						   int wMsg,
+						   int wParam, int lParam);
 
-        void lbl_selected_browser_MouseEnter(object sender, EventArgs e)
-        {
-            bl_browserbox = true;
-        }
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetWindowLong", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+		private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
 
-        void lbl_selected_browser_MouseLeave(object sender, EventArgs e)
-        {
-            bl_browserbox = false;
-        }
+		private void pr_dragscroll(object sender, DragEventArgs e) {
+			int y = trv_bookmarks.PointToClient(Cursor.Position).Y;
+			if (y + 10 > trv_bookmarks.Height) {
+				in_sendmessage(this.trv_bookmarks.Handle, 277, 1, 0);
+			}
+			else if (y < 10) {
+				in_sendmessage(this.trv_bookmarks.Handle, 277, 0, 0);
+			}
+		}
 
-        void lbl_selected_browser_TextChanged(object sender, EventArgs e)
-        {
-            if (lbl_selected_browser.Text == "" | lvi_browserlist.Items.Count == 0)
-                return;
-            lvi_browserlist.Items[fn_get_browserlistindex(lbl_selected_browser.Text)].Selected = true;
-            lvi_browserlist.Items[fn_get_browserlistindex(lbl_selected_browser.Text)].Focused = true;
-            lvi_browserlist.Focus();
-        }
-        #endregion
+		public void pr_make_elements() {
+			if (frm_main._activeuser == null || frm_main._activeuser.index == 0) {
+				frm_main._teledit = null;
+				return;
+			}
+			frm_main._teledit = new treeelements();
+			frm_main._teledit.items = new List<treeelement>();
+			frm_main._teledit.userindex = frm_main._activeuser.index;
+			int _index = 0;
+			foreach (TreeNode _tn in trv_bookmarks.Nodes) {
+				_index = fn_make_element(_tn, 0, _index);
+			}
+		}
+
+		public int fn_make_element(TreeNode par_node, int par_folder, int par_pointer) {
+			treeelement _te = new treeelement();
+			_te.action = "I";
+			_te.text = par_node.Text;
+			_te.index = Convert.ToInt32(frm_main.fn_get_data_from_tag(par_node.Tag.ToString())[0]);
+			_te.pointer = par_pointer;
+			_te.folder = par_folder;
+			_te.link = frm_main.fn_get_data_from_tag(par_node.Tag.ToString())[1];
+			_te.browser = frm_main.fn_get_data_from_tag(par_node.Tag.ToString())[2];
+			frm_main._teledit.items.Add(_te);
+			if (_te.link == "") {
+				int _pointer = 0;
+				foreach (TreeNode _tn in par_node.Nodes) {
+					_pointer = fn_make_element(_tn, _te.index, _pointer);
+				}
+			}
+			return _te.index;
+		}
+
+		public int fn_get_next_index() {
+
+			int _max = 0;
+			int _w = 0;
+
+			if (trv_bookmarks.Nodes.Count == 0) {
+				return 1;
+			}
+			foreach (TreeNode _tn in trv_bookmarks.Nodes) {
+				_w = Convert.ToInt32(frm_main.fn_get_data_from_tag(_tn.Tag.ToString())[0]);
+				if (_w > _max) {
+					_max = _w;
+				}
+				_max = fn_loop_elements(_tn, _max);
+			}
+			return _max + 1;
+		}
+
+		public int fn_get_next_index_list() {
+
+			int _max = 0;
+			int _w = 0;
+
+			if (li_treenodes.Count == 0) {
+				return 1;
+			}
+			foreach (TreeNode _tn in li_treenodes) {
+				_w = Convert.ToInt32(frm_main.fn_get_data_from_tag(_tn.Tag.ToString())[0]);
+				if (_w > _max) {
+					_max = _w;
+				}
+				_max = fn_loop_elements(_tn, _max);
+			}
+			return _max + 1;
+		}
+
+		public int fn_loop_elements(TreeNode par_tn, int par_index) {
+			int _max = par_index;
+			int _w = 0;
+			foreach (TreeNode _tn in par_tn.Nodes) {
+				_w = Convert.ToInt32(frm_main.fn_get_data_from_tag(_tn.Tag.ToString())[0]);
+				if (_w > _max) {
+					_max = _w;
+				}
+				_max = fn_loop_elements(_tn, _max);
+			}
+			return _max;
+		}
+
+		private void pr_formclosing(object sender, CancelEventArgs e) {
+			if (chb_start_with_windows.Checked) {
+				rk_startwithwindows.SetValue("CymeTro", Application.ExecutablePath);
+			}
+			else {
+				rk_startwithwindows.DeleteValue("CymeTro", false);
+			}
+
+			if (bl_close) {
+				return;
+			}
+			if ((frm_main.st_action_form2 == "LOGIN") && (frm_main._activeuser == null || frm_main._activeuser.index == 0)) {
+				return;
+			}
+			pr_make_elements();
+			if (fn_compare_tree(frm_main._teledit, frm_main._tel)) {
+				return;
+			}
+			string st_work = DranoLixMain.mboxwarn_ync.ShowBox(frm_main.fn_get_control_text("txtsaveexit"), frm_main.st_typewarn);
+			if (st_work == "YES") {
+				frm_main.st_settings = "OK";
+				return;
+			}
+			if (st_work == "NO") {
+				return;
+			}
+			e.Cancel = true;
+		}
+
+		protected override void WndProc(ref Message m) {
+			base.WndProc(ref m);
+			if (m.Msg == 0x0011) {
+				this.bl_close = true;
+				this.Close();
+			}
+		}
+
+		public void pr_make_treeview() {
+			trv_bookmarks.Nodes.Clear();
+			int _pointer = 0;
+			TreeNode tn = fn_get_element(0, _pointer);
+			while (tn != null) {
+				trv_bookmarks.Nodes.Add(tn);
+				_pointer = frm_main.fn_get_index_from_tag(tn.Tag.ToString());
+				tn = new TreeNode();
+				tn = fn_get_element(0, _pointer);
+			}
+			foreach (TreeNode _tn in trv_bookmarks.Nodes) {
+				if (frm_main.fn_get_data_from_tag(_tn.Tag.ToString())[1] == "") {
+					pr_set_nextlevel(_tn);
+				}
+			}
+		}
 
 
-        #region SAVE PASSW ETC (user-select)
-        void chb_save_user_CheckedChanged(object sender, EventArgs e)
-        {
-            if (bl_user_call)
-                return;
-            bl_save_user = chb_save_user.Checked;
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            if (chb_save_user.Checked == false)
-            {
-                chb_save_passw.Checked = false;
-                chb_auto_login.Checked = false;
-            }
-            bl_inside_call = false;
-        }
+	}
 
-        void chb_auto_login_CheckedChanged(object sender, EventArgs e)
-        {
-            if (bl_user_call)
-                return;
-            bl_auto_login = chb_auto_login.Checked;
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            if (chb_auto_login.Checked)
-            {
-                chb_save_passw.Checked = true;
-                chb_save_user.Checked = true;
-            }
-            bl_inside_call = false;
-        }
-
-        void chb_save_passw_CheckedChanged(object sender, EventArgs e)
-        {
-            if (bl_user_call)
-                return;
-            bl_save_passw = chb_save_passw.Checked;
-            if (bl_inside_call)
-                return;
-            bl_inside_call = true;
-            if (chb_save_passw.Checked)
-                chb_save_user.Checked = true;
-            else
-                chb_auto_login.Checked = false;
-            bl_inside_call = false;
-        }
-        #endregion
-        private void tbx_EnabledChanged(object sender, EventArgs e)
-        {
-            pr_set_eye(frm_main._controledit.showeye);
-        }
-
-        private void pbx_MouseDown(object sender, MouseEventArgs e)
-        {
-            if (((PictureBox)sender).Name == "pbx_eye_con")
-                if (tbx_passw.Enabled)
-                    tbx_passw.UseSystemPasswordChar = false;
-            if (((PictureBox)sender).Name == "pbx_eye_mod_a")
-                if (tbx_corr_passw_1.Enabled)
-                    tbx_corr_passw_1.UseSystemPasswordChar = false;
-            if (((PictureBox)sender).Name == "pbx_eye_mod_b")
-                if (tbx_corr_passw_2.Enabled)
-                    tbx_corr_passw_2.UseSystemPasswordChar = false;
-            if (((PictureBox)sender).Name == "pbx_eye_new_a")
-                if (tbx_new_passw_1.Enabled)
-                    tbx_new_passw_1.UseSystemPasswordChar = false;
-            if (((PictureBox)sender).Name == "pbx_eye_new_b")
-                if (tbx_new_passw_2.Enabled)
-                    tbx_new_passw_2.UseSystemPasswordChar = false;
-        }
-
-        private void pbx_MouseUp(object sender, MouseEventArgs e)
-        {
-            if (((PictureBox)sender).Name == "pbx_eye_con")
-                tbx_passw.UseSystemPasswordChar = true;
-            if (((PictureBox)sender).Name == "pbx_eye_mod_a")
-                tbx_corr_passw_1.UseSystemPasswordChar = true;
-            if (((PictureBox)sender).Name == "pbx_eye_mod_b")
-                tbx_corr_passw_2.UseSystemPasswordChar = true;
-            if (((PictureBox)sender).Name == "pbx_eye_new_a")
-                tbx_new_passw_1.UseSystemPasswordChar = true;
-            if (((PictureBox)sender).Name == "pbx_eye_new_b")
-                tbx_new_passw_2.UseSystemPasswordChar = true;
-        }
-
-        private void tm_flash_text_Tick(object sender, EventArgs e)
-        {
-            if (Control.IsKeyLocked(Keys.Capital) == false )
-            {
-                lbl_capslock_login.Visible = false;
-                lbl_capslock_mod.Visible = false;
-                lbl_capslock_new.Visible = false;
-                return;
-            }
-            lbl_capslock_login.Visible = !lbl_capslock_login.Visible;
-            lbl_capslock_mod.Visible = !lbl_capslock_mod.Visible;
-            lbl_capslock_new.Visible = !lbl_capslock_new.Visible;
-        }
-        #region DISABLE AREA
-        private void lbl_folder_EnabledChanged(object sender, EventArgs e)
-        {
-            tbx_border_01.Enabled = lbl_folder.Enabled;
-            if (lbl_folder.Enabled)
-                lbl_folder.BackColor = Color.White;
-            else
-                lbl_folder.BackColor = cl_disable;
-        }
-
-        private void pbx_comboboxarrow_EnabledChanged(object sender, EventArgs e)
-        {
-            pr_handle_browserlist(false, false,false,pbx_comboboxarrow.Enabled);
-        }
-
-        private void btn_remove_user_Click(object sender, EventArgs e)
-        {
-            int _i = frm_main._users.items.Count;
-            while(_i >0 )
-            {
-                _i--;
-                if (frm_main._users.items[_i].name.ToUpper() == cbx_user.Text.ToUpper())
-                {
-                    break;
-                }
-            }
-            if (DranoLixMain.mboxwarn_yn.ShowBox(frm_main.fn_get_control_text("txtuserdel").Replace("¤",frm_main._users.items[_i].name), frm_main.st_typewarn) != "YES")
-                return;
-            frm_main._users.items.RemoveAt(_i);
-            _i = cbx_user.Items.Count;
-            while (_i > 0)
-            {
-                _i--;
-                if (cbx_user.Items[_i].ToString().ToUpper() == cbx_user.Text.ToUpper())
-                {
-                    cbx_user.Text = "";
-                    tbx_passw.Text = "";
-                    bl_inside_call = true;
-                    cbx_user.Items.RemoveAt(_i);
-                    bl_inside_call = false;
-                    break;
-                }
-            }
-            frm_main.pr_save_users();
-        }
-
-        private void cbx_user_KeyDown(object sender, KeyEventArgs e)
-        {
-            bl_keys = true;
-        }
-
-        private void cbx_user_KeyUp(object sender, KeyEventArgs e)
-        {
-            bl_keys = false;
-        }
-
-        #endregion
-    }
 }
