@@ -261,9 +261,9 @@ namespace CymeTro  {
                 tf.items.Add(_telcomm);
             }
             if (_telload != null && _telload.items != null && _telload.items.Count > 0) {
-                foreach (Object item in _telload.items) {
-                    if (((treeelements)item).userindex != _activeuser.index) {
-                        tf.items.Add((treeelements)item);
+                foreach (treeelements item in _telload.items) {
+                    if (item.userindex != _activeuser.index) {
+                        tf.items.Add(item);
                     }
                 }
             }
@@ -361,8 +361,7 @@ namespace CymeTro  {
             for (int i = 0; i < inx; i++) { il_icons.Images.Add(il_icons.Images[1]); }
 
             foreach (webicon item in ls_webicons.items) {
-                webicon webi = (webicon)item;
-                il_icons.Images[webi.index] = (Image)webi.icon;
+                il_icons.Images[item.index] = item.icon;
             }
         }
 
@@ -381,8 +380,7 @@ namespace CymeTro  {
             if (ls_webicons != null && ls_webicons.items != null && ls_webicons.items.Count > 0) {
                 lock (ls_webicons) {
                     foreach (webicon item in ls_webicons.items) {
-                        webicon webi = (webicon)item;
-                        if (url == webi.url) { return webi.icon; }
+                        if (url == item.url) { return item.icon; }
                     }
                 }
             }
@@ -395,8 +393,7 @@ namespace CymeTro  {
             if (ls_webicons != null && ls_webicons.items != null && ls_webicons.items.Count > 0) {
                 lock (ls_webicons) {
                     foreach (webicon item in ls_webicons.items) {
-                        webicon webi = (webicon)item;
-                        if (url == webi.url) { return webi.index; }
+                        if (url == item.url) { return item.index; }
                     }
                 }
             }
@@ -762,7 +759,7 @@ namespace CymeTro  {
             ToolStripMenuItem tsi;
             ToolStripItem[] tss = new ToolStripItem[_users.items.Count];
             for (int inx = 0; inx < _users.items.Count; inx++) {
-                user item = new user(); item = _users.items[inx];
+                user item = _users.items[inx];
                 tsi = new ToolStripMenuItem();
                 tsi.Text = item.name;
                 tsi.BackColor = Color.White;
@@ -857,9 +854,9 @@ namespace CymeTro  {
         public void pr_set_curr_language(string par_language) {
             _currlanguages = new languages();
             _currlanguages.items = new List<language>();
-            foreach (Object item in _languages.items) {
-                if (((language)item).languagename == par_language) {
-                    _currlanguages.items.Add((language)item);
+            foreach (language item in _languages.items) {
+                if (item.languagename == par_language) {
+                    _currlanguages.items.Add(item);
                 }
             }
         }
@@ -879,8 +876,8 @@ namespace CymeTro  {
         }
 
         public void pr_list_languages() {
-            foreach (Object item in _languages.items) {
-                if (!fn_languageexist(ls_languages, ((language)item).languagename)) { ls_languages.Add(((language)item).languagename); }
+            foreach (language item in _languages.items) {
+                if (!fn_languageexist(ls_languages, item.languagename)) { ls_languages.Add(item.languagename); }
             }
         }
 
@@ -1073,8 +1070,8 @@ namespace CymeTro  {
                 }
             }
             if (_tel != null && _tel.items != null && _tel.items.Count > 0) {
-                foreach (Object item in _tel.items) {
-                    if (!fn_browser_exist(((treeelement)item).browser)) { ls_browsers.Add(((treeelement)item).browser + "\n" + "\n" + "1"); }
+                foreach (treeelement item in _tel.items) {
+                    if (!fn_browser_exist(item.browser)) { ls_browsers.Add(item.browser + "\n" + "\n" + "1"); }
                 }
             }
             ls_browsers.Sort();
@@ -1082,8 +1079,8 @@ namespace CymeTro  {
 
         public bool fn_browser_exist(string par_browser) {
             if (par_browser == "STANDARD" | par_browser == "") { return true; }
-            foreach (Object item in ls_browsers) {
-                if (item.ToString().Substring(0, item.ToString().IndexOf('\n')) == par_browser) { return true; }
+            foreach (string item in ls_browsers) {
+                if (item.Substring(0, item.IndexOf('\n')) == par_browser) { return true; }
             }
             return false;
         }
@@ -1203,11 +1200,10 @@ namespace CymeTro  {
             ToolStripMenuItem tsmi = fn_get_element(inx, 0, par_comm);
 
             while (tsmi != null) {
-                tsi = (ToolStripItem)tsmi;
+                tsi = tsmi;
                 par_menuitem.DropDownItems.Add(tsi);
-                if (tsi.Tag.ToString().IndexOf("|") == tsi.Tag.ToString().Length - 1) { pr_set_nextlevel((ToolStripMenuItem)tsmi, par_comm); }
+                if (tsi.Tag.ToString().IndexOf("|") == tsi.Tag.ToString().Length - 1) { pr_set_nextlevel(tsmi, par_comm); }
                 p_inx = Math.Abs(Convert.ToInt32(tsmi.Tag.ToString().Substring(0, tsmi.Tag.ToString().IndexOf("|"))));
-                tsmi = new ToolStripMenuItem();
                 tsmi = fn_get_element(inx, p_inx, par_comm);
             }
             if (fn_count_links(par_menuitem) & _activeuser.openalloption & par_menuitem.OwnerItem != null) {
@@ -1216,17 +1212,16 @@ namespace CymeTro  {
                 tsmi.Text = st_openallintabs;
                 tsmi.Tag = '\n'.ToString();
                 tsmi.Click += new System.EventHandler(pr_open_all_links);
-                tsi = (ToolStripItem)tsmi;
+                tsi = tsmi;
                 par_menuitem.DropDownItems.Add(tsi);
             }
         }
 
         public ToolStripMenuItem fn_get_element(int par_folder, int par_pointer, bool par_comm) {
             ToolStripMenuItem tsmi = new ToolStripMenuItem();
-            treeelement item;
-            treeelements tel = new treeelements();
+            treeelements tel;
             if (par_comm) { tel = _telcomm; } else { tel = _tel; }
-            foreach (treeelement item1 in tel.items) { item = (treeelement)item1;
+            foreach (treeelement item in tel.items) {
                 if (item.folder == par_folder & item.pointer == par_pointer) {
                     tsmi.Text = item.text;
                     tsmi.Image = fn_get_icon_image_from_list(item.link);
@@ -1268,7 +1263,7 @@ namespace CymeTro  {
             foreach (Object item1 in parent.DropDown.Items) {
                 if (item1 is ToolStripMenuItem) { if (((ToolStripMenuItem)item1).Tag.ToString() != '\n'.ToString()) {
                         
-                        foreach (Object item2 in _tel.items) { if (((treeelement)item2).index == Convert.ToInt32(((ToolStripMenuItem)item1).Tag.ToString().Substring(0, ((ToolStripMenuItem)item1).Tag.ToString().IndexOf("|")))) { item = (treeelement)item2; } }
+                        foreach (treeelement item2 in _tel.items) { if (item2.index == Convert.ToInt32(((ToolStripMenuItem)item1).Tag.ToString().Substring(0, ((ToolStripMenuItem)item1).Tag.ToString().IndexOf("|")))) { item = item2; } }
                         if (item != null && item.link != "") {
                             pr_open_link((ToolStripMenuItem)item1, true);
                             if (!nrul.Contains(item.browser)) { this.pr_wait(2000); nrul.Add(item.browser); }
@@ -1281,11 +1276,11 @@ namespace CymeTro  {
         public void pr_open_link(ToolStripMenuItem par_menuitem, bool par_multi) {
             treeelement item = null;
             int inx = Convert.ToInt32(par_menuitem.Tag.ToString().Substring(0, par_menuitem.Tag.ToString().IndexOf("|")));
-            treeelements tel = new treeelements();
+            treeelements tel;
             if (inx < 0) { tel = _telcomm; inx = -inx; } else { tel = _tel; }
 
-            foreach (Object item1 in tel.items) {
-                if (((treeelement)item1).link != "" && ((treeelement)item1).index == inx) { item = (treeelement)item1; }
+            foreach (treeelement item1 in tel.items) {
+                if (item1.link != "" && item1.index == inx) { item = item1; }
             }
             if (item == null) {
                 if (!par_multi) { DranoLixMain.mboxwarn_ok.ShowBox(fn_get_control_text("txtnobookmark"), st_typewarn); }
@@ -1302,10 +1297,9 @@ namespace CymeTro  {
             }
             else {
                 string st_browserpath = "";
-                foreach (Object item1 in ls_browsers) {
-                    if (item.browser == fn_get_data_from_browsers(item1.ToString())[0]) {
-                        string st_browser = fn_get_data_from_browsers(item1.ToString())[0];
-                        st_browserpath = fn_get_data_from_browsers(item1.ToString())[1];
+                foreach (string item1 in ls_browsers) {
+                    if (item.browser == fn_get_data_from_browsers(item1)[0]) {
+                        st_browserpath = fn_get_data_from_browsers(item1)[1];
                     }
                 }
                 if (st_browserpath == "") {
@@ -1430,13 +1424,13 @@ namespace CymeTro  {
         public bool fn_txt2bool(string par_txt) { if (par_txt == "T") { return true; } else { return false; } }
 
         public string fn_get_control_text(string par_ctrl) {
-            foreach (Object item in _currlanguages.items) { if (((language)item).control == par_ctrl) { return ((language)item).text; } }
+            foreach (language item in _currlanguages.items) { if (item.control == par_ctrl) { return item.text; } }
             return "";
         }
 
         public Bitmap fn_get_image(string par_name) {
-            foreach (Object item in ls_stdicons.items) {
-                if (((stdicon)item).name == par_name) { return ((stdicon)item).icon; }
+            foreach (stdicon item in ls_stdicons.items) {
+                if (item.name == par_name) { return item.icon; }
             }
             return null;
         }
@@ -1449,24 +1443,21 @@ namespace CymeTro  {
             if (_teledit.items.Count == 0 & _tel.items.Count == 0) { return null; }
             treeelements nt = new treeelements();
             nt.items = new List<treeelement>();
-            treeelement item2 = new treeelement();
             bool bl_exist = false;
-            foreach (Object item1 in _teledit.items) { bl_exist = false;
-                foreach (Object item in _tel.items) {
-                    if (fn_compare_treeel((treeelement) item1, (treeelement) item)) { bl_exist = true; break; }
+            foreach (treeelement item1 in _teledit.items) { bl_exist = false;
+                foreach (treeelement item in _tel.items) {
+                    if (fn_compare_treeel(item1, item)) { bl_exist = true; break; }
                 }
-                if (!bl_exist) { ((treeelement)item1).action = "I"; nt.items.Add((treeelement)item1); }
+                if (!bl_exist) { item1.action = "I"; nt.items.Add(item1); }
             }
-            foreach (Object item1 in _tel.items)
+            foreach (treeelement item1 in _tel.items)
             {
                 bl_exist = false;
-                foreach (Object item in _teledit.items)
+                foreach (treeelement item in _teledit.items)
                 {
-                    item2 = new treeelement();
-                    item2 = (treeelement)item;
-                    if (fn_compare_treeel((treeelement)item1, (treeelement)item)) { bl_exist = true; break; }
+                    if (fn_compare_treeel(item1, item)) { bl_exist = true; break; }
                 }
-                if (!bl_exist) { item2 = new treeelement(); item2 = (treeelement)item1; item2.action = "D"; nt.items.Add(item2); }
+                if (!bl_exist) { item1.action = "D"; nt.items.Add(item1); }
             }
             if (nt == null || nt.items.Count == 0) { return null; }
             return nt;
@@ -1508,11 +1499,11 @@ namespace CymeTro  {
             int exx = st_result.IndexOf(@"(/  medlversion)");
             _activeuser.dbversion = st_result.Substring(inx, exx - inx);
 
-            foreach(Object item in _telupdate.items) {
+            foreach(treeelement item in _telupdate.items) {
                 st_webdata = "oprtempwbm.php?par1=" + _activeuser.index.ToString() + "&par2=" + "" + "&par3=" + fn_text2ascii(_activeuser.password) +
-                    "&par5=" + ((treeelement)item).action + "&par6=" + fn_text2ascii(((treeelement)item).text) + "&par7=" + fn_text2ascii(((treeelement)item).link) +
-                    "&par8=" + fn_text2ascii(((treeelement)item).browser) + "&par9=" + ((treeelement)item).index.ToString() +
-                    "&par10=" + ((treeelement)item).pointer.ToString() + "&par11=" + ((treeelement)item).folder.ToString();
+                    "&par5=" + item.action + "&par6=" + fn_text2ascii(item.text) + "&par7=" + fn_text2ascii(item.link) +
+                    "&par8=" + fn_text2ascii(item.browser) + "&par9=" + item.index.ToString() +
+                    "&par10=" + item.pointer.ToString() + "&par11=" + item.folder.ToString();
                 st_result = fn_webrequest(st_webdata, false);
                 if (!fn_check_response(st_result, "LINK OPRETTET")) {
                     if (fn_check_response(st_result, "VERSIONSFEJL")) { st_errormsg = fn_get_control_text("txtversion"); bl_upload_finish = true; return; }
@@ -1724,8 +1715,8 @@ namespace CymeTro  {
         public int fn_get_max_index(webicons par_webicons) {
             int in_res = 1;
             lock (par_webicons) {
-                foreach (Object item in par_webicons.items) {
-                    if (((webicon)item).index > in_res) { in_res = ((webicon)item).index; }
+                foreach (webicon item in par_webicons.items) {
+                    if (item.index > in_res) { in_res = item.index; }
                 }
             }
             return in_res;
@@ -1746,7 +1737,6 @@ namespace CymeTro  {
                 st_action_form2 = par_action;
                 st_data_form2 = par_data;
                 _teledit = _tel;
-                _controledit = new control();
                 _controledit = _control.Clone();
                 TopMost = false;
                 var fm = new settings(this);
@@ -1757,11 +1747,9 @@ namespace CymeTro  {
                     if (bl_show != _activeuser.showlink | bl_option != _activeuser.openalloption) { pr_update_user(); }
                     if (st_settings == "OK")
                     {
-                        _telupdate = new treeelements();
                         _telupdate = fn_check_teledit();
                         if (_telupdate != null && fn_update_links())
                         {
-                            _tel = new treeelements();
                             _tel = _teledit;
                             pr_save_bookmarks();
                         }
@@ -1831,14 +1819,14 @@ namespace CymeTro  {
             mny.x = -1; mny.y = -1;
             mnmax.x = -1; mnmax.y = -1;
             mnret.x = -1; mnret.y = -1;
-            foreach (Object item in _monitors.items) { monitor mns = (monitor)item;
+            foreach (monitor mns in _monitors.items) {
                 if ((par_pos.X + 70 > mns.x && par_pos.X + 70 < mns.x + mns.width) | (par_pos.X + 70) <= 0 & mns.x == 0) {
-                    if ((par_pos.Y + 60 > mns.y && par_pos.Y + 60 <  mns.y + mns.height) | (par_pos.Y + 60) <= 0 & mns.y == 0) { if (par_realpos) { return mns; } else { mnx = new monitor(); mnx = mns; } }
-                    if (mns.y > mny.y) { mny = new monitor(); mny = mns; }
+                    if ((par_pos.Y + 60 > mns.y && par_pos.Y + 60 <  mns.y + mns.height) | (par_pos.Y + 60) <= 0 & mns.y == 0) { if (par_realpos) { return mns; } else { mnx = mns; } }
+                    if (mns.y > mny.y) { mny = mns; }
                 }
-                if ((par_pos.Y + 60 > mns.y && par_pos.Y + 60 < mns.y + mns.height) | (par_pos.Y + 60) <= 0 & mns.y == 0 && mns.x > mnym.x) { mnym = new monitor(); mnym = mns; }
-                if (mns.x > mnmax.x | mns.y > mnmax.y) { mnmax = new monitor(); mnmax = mns; }
-                if (mns.x == 0 & mns.y == 0) { mn = new monitor(); mn = mns; }
+                if ((par_pos.Y + 60 > mns.y && par_pos.Y + 60 < mns.y + mns.height) | (par_pos.Y + 60) <= 0 & mns.y == 0 && mns.x > mnym.x) { mnym = mns; }
+                if (mns.x > mnmax.x | mns.y > mnmax.y) { mnmax = mns; }
+                if (mns.x == 0 & mns.y == 0) { mn = mns; }
             }
             if (par_realpos) { return null; }
             if (_control.border_x & _control.border_y | mnym.x == -1 & mny.x == -1) { return mnmax; }
@@ -1851,8 +1839,7 @@ namespace CymeTro  {
 
         public void pr_place_form() {
             pr_load_monitors();
-            monitor mns = new monitor();
-            mns = fn_find_monitor(_control.lastposition, false);
+            monitor mns = fn_find_monitor(_control.lastposition, false);
             if (fn_compare_monitors(mns, _control.refmonitor)) { pr_set_location(_control.lastposition); return; }
             Point lp = _control.lastposition;
             Point sz = new Point (this.Bounds.Width, this.Bounds.Height);
