@@ -39,7 +39,7 @@ namespace CymeTro  {
         public Image im_usernopass;
         public Image im_userpass;
         public Image im_iroot;
-        public Image im_eyediable;
+        public Image im_eyedisable;
         public Image im_eyeenable;
         public Image im_badde;
         public Image im_baddd;
@@ -131,7 +131,7 @@ namespace CymeTro  {
             im_userpass = fn_get_image("uspas");
             im_iroot = fn_get_image("iroot");
             im_eyeenable = fn_get_image("eye_enabled");
-            im_eyediable = fn_get_image("eye_disabled");
+            im_eyedisable = fn_get_image("eye_disabled");
             im_badde = fn_get_image("badde");
             im_baddd = fn_get_image("baddd");
             im_bdele = fn_get_image("bdele");
@@ -512,19 +512,19 @@ namespace CymeTro  {
             ico.status = "";
             ico.icon = null;
             string st_response = par_response.ToUpper().Replace("\"", "'");
-            int st_pointer = st_response.IndexOf("SHORTCUT ICON");
-            if (st_pointer < 0) { st_pointer = st_response.IndexOf("'ICON'"); ; if (st_pointer < 0) { return ico; } }
-            int st_pointer1 = st_response.Substring(0, st_pointer).LastIndexOf("<");
-            if (st_pointer1 < 0) { return ico; }
-            int st_pointer2 = st_response.IndexOf(">", st_pointer);
-            if (st_pointer2 < 0) { return ico; }
-            int st_pointer3 = st_response.Substring(0, st_pointer2).IndexOf("HREF", st_pointer1);
-            if (st_pointer3 < 0) { return ico; }
-            int st_pointer4 = st_response.IndexOf("'", st_pointer3);
-            if (st_pointer4 < 0) { return ico; }
-            int st_pointer5 = st_response.IndexOf("'", st_pointer4 + 1);
-            if (st_pointer5 < 0) { return ico; }
-            string st_url = par_response.Substring(st_pointer4 + 1, st_pointer5 - (st_pointer4 + 1));
+            int in_pointer = st_response.IndexOf("SHORTCUT ICON");
+            if (in_pointer < 0) { in_pointer = st_response.IndexOf("'ICON'"); ; if (in_pointer < 0) { return ico; } }
+            int in_pointer1 = st_response.Substring(0, in_pointer).LastIndexOf("<");
+            if (in_pointer1 < 0) { return ico; }
+            int in_pointer2 = st_response.IndexOf(">", in_pointer);
+            if (in_pointer2 < 0) { return ico; }
+            int in_pointer3 = st_response.Substring(0, in_pointer2).IndexOf("HREF", in_pointer1);
+            if (in_pointer3 < 0) { return ico; }
+            int in_pointer4 = st_response.IndexOf("'", in_pointer3);
+            if (in_pointer4 < 0) { return ico; }
+            int in_pointer5 = st_response.IndexOf("'", in_pointer4 + 1);
+            if (in_pointer5 < 0) { return ico; }
+            string st_url = par_response.Substring(in_pointer4 + 1, in_pointer5 - (in_pointer4 + 1));
             if (st_url.Substring(0, 2) == "//") { st_url = "http:" + st_url; }
 
             if (!fn_check_url_for_main(st_url, par_webadress)) {
@@ -1478,8 +1478,8 @@ namespace CymeTro  {
             st_errormsg = "";
             Thread upload_links = new Thread(new ThreadStart(this.pr_update_links_thread));
             upload_links.Start();
-            update uði = new update(this);
-            uði.ShowDialog();
+            update frm_update = new update(this);
+            frm_update.ShowDialog();
             if (st_errormsg == "") { return true; }
             DranoLixMain.mboxwarn_ok.ShowBox(st_errormsg, st_typewarn);
             return false;

@@ -448,7 +448,7 @@ namespace CymeTro
             if (par_enabled)
                 return frm_main.im_eyeenable;
             else
-                return frm_main.im_eyediable;
+                return frm_main.im_eyedisable;
         }
 
         #endregion
