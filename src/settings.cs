@@ -175,7 +175,7 @@ namespace CymeTro {
 			_filter.ev_formclicked += new EventHandler(pr_formclicked);
 			Application.AddMessageFilter(_filter);
 
-			frm_main = (main)(object)par_form;
+			frm_main = (main)par_form;
 
 			frm_main.st_settings = "CANCEL";
 			this.Closing += new CancelEventHandler(pr_formclosing);
@@ -230,10 +230,10 @@ namespace CymeTro {
 
 			pr_load_users();
 
-			foreach (object a in frm_main.ls_languages) {
-				cbx_gen_language.Items.Add(a.ToString());
-				cbx_new_language.Items.Add(a.ToString());
-				cbx_language.Items.Add(a.ToString());
+			foreach (string a in frm_main.ls_languages) {
+				cbx_gen_language.Items.Add(a);
+				cbx_new_language.Items.Add(a);
+				cbx_language.Items.Add(a);
 			}
 			cbx_gen_language.SelectedItem = frm_main._control.defaultlanguage;
 			cbx_new_language.SelectedItem = frm_main._control.defaultlanguage;
@@ -767,7 +767,6 @@ namespace CymeTro {
 			while (tn != null) {
 				trv_bookmarks.Nodes.Add(tn);
 				_pointer = frm_main.fn_get_index_from_tag(tn.Tag.ToString());
-				tn = new TreeNode();
 				tn = fn_get_element(0, _pointer);
 			}
 			foreach (TreeNode _tn in trv_bookmarks.Nodes) {

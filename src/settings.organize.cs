@@ -27,7 +27,6 @@ namespace CymeTro
                     pr_set_nextlevel(ltn_node);
                 }
                 ll_point = frm_main.fn_get_index_from_tag(ltn_node.Tag.ToString());
-                ltn_node = new TreeNode();
                 ltn_node = fn_get_element(ll_folder, ll_point);
             }
         }
@@ -458,10 +457,8 @@ namespace CymeTro
         {
             if (frm_main._currlanguages == null || frm_main._currlanguages.items.Count == 0)
                 return;
-            ListViewItem llvi;
-            foreach (object lo in lvi_browserlist.Items)
+            foreach (ListViewItem llvi in lvi_browserlist.Items)
             {
-                llvi = (ListViewItem)lo;
                 if (llvi.ImageIndex == 0)
                 {
                     if (llvi.Text == lbl_selected_browser.Text)
@@ -476,7 +473,6 @@ namespace CymeTro
             {
                 pr_text_control(lo);
             }
-            llvi = null;
             // dialog
             st_form3_lang_form3 = frm_main.fn_get_control_text("form3");
             st_form3_lang_label_bookmarks = frm_main.fn_get_control_text("label_bookmarks");
@@ -559,7 +555,7 @@ namespace CymeTro
             {
                 foreach (TreeNode ltn in par_treenodes)
                 {
-                    if (ltn.Text.ToString() == par_name & ltn.ImageIndex == 0)
+                    if (ltn.Text == par_name & ltn.ImageIndex == 0)
                     {
                         return ltn;
                     }
@@ -569,7 +565,7 @@ namespace CymeTro
             {
                 foreach (TreeNode ltn in par_node.Nodes)
                 {
-                    if (ltn.Text.ToString() == par_name & ltn.ImageIndex == 0)
+                    if (ltn.Text == par_name & ltn.ImageIndex == 0)
                     {
                         return ltn;
                     }

@@ -56,7 +56,7 @@ namespace CymeTro
             if (e.Data.GetDataPresent(typeof(TreeNode)) == false)
             {
                 if (frm_main._activeuser == null || frm_main._activeuser.index == 0 || !e.Data.GetDataPresent(DataFormats.Text)) { return; }
-                this.tbx_link.Text = (string)(e.Data.GetData(DataFormats.Text).ToString());
+                this.tbx_link.Text = e.Data.GetData(DataFormats.Text).ToString();
                 this.tbx_description.Text = "";
                 if (tn_folder_treenode != null) { trv_bookmarks.SelectedNode = tn_folder_treenode; }
                 else { trv_bookmarks.SelectedNode = null; }
@@ -114,9 +114,6 @@ namespace CymeTro
                 if ((tn_over != tndd) || (tn_over.Parent != null && tn_over.Index == tn_over.Parent.Nodes.Count - 1))
                 {
                     int ypos_mouse = trv_bookmarks.PointToClient(Cursor.Position).Y - tn_over.Bounds.Top;
-                    Size sz_tn = trv_bookmarks.ImageList.Images[tn_over.ImageIndex].Size;
-                    Graphics grp = this.trv_bookmarks.CreateGraphics();
-                    grp.Dispose();
                     if (tn_over.ImageIndex > 0)
                     {
                         tn_parent = tn_over.Parent;
