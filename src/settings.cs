@@ -613,13 +613,13 @@ namespace CymeTro {
 		private void pr_drawaddtofolderplaceholder(TreeNode par_nodeover) {
 			Graphics g = trv_bookmarks.CreateGraphics();
 			int _iRightPos = par_nodeover.Bounds.Right + 6;
-			Point[] ponits  ={new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2+4), 
+			Point[] points  ={new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2+4), 
 			new Point(_iRightPos,par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2+4),
 			new Point(_iRightPos - 4, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2),
 			new Point(_iRightPos - 4, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2-1),
 			new Point(_iRightPos, par_nodeover.Bounds.Y + par_nodeover.Bounds.Height/2-5)};
 			Refresh();
-			g.FillPolygon(Brushes.Black, ponits);
+			g.FillPolygon(Brushes.Black, points);
 			g.Dispose();
 		}
 

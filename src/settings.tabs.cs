@@ -312,17 +312,17 @@ namespace CymeTro
                 frm_main._activeuser.email = tbx_corr_email.Text;
                 bool bl_change = false;
                 cbx_user.Items.Clear();
-                foreach (var _with1 in frm_main._users.items)
+                foreach (var _user in frm_main._users.items)
                 {
-                    if (_with1.index == frm_main._activeuser.index)
+                    if (_user.index == frm_main._activeuser.index)
                     {
-                        _with1.name = tbx_corr_user.Text;
-                        _with1.language = cbx_language.SelectedItem.ToString();
-                        _with1.password = tbx_corr_passw_1.Text;
-                        _with1.email = tbx_corr_email.Text;
+                        _user.name = tbx_corr_user.Text;
+                        _user.language = cbx_language.SelectedItem.ToString();
+                        _user.password = tbx_corr_passw_1.Text;
+                        _user.email = tbx_corr_email.Text;
                         bl_change = true;
                     }
-                    cbx_user.Items.Add(_with1.name);
+                    cbx_user.Items.Add(_user.name);
                 }
                 if (bl_change)
                 {

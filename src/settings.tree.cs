@@ -98,8 +98,8 @@ namespace CymeTro
 
         private void trv_bookmarks_DragOver(object sender, DragEventArgs e)
         {
-            if (fn_scrollbarvisible() == true) { NativeMethods.Scroll36(trv_bookmarks); }
-            else { NativeMethods.Scroll20(trv_bookmarks); }
+            if (fn_scrollbarvisible() == true) { NativeMethods.ScrollWithScrollBar(trv_bookmarks); }
+            else { NativeMethods.ScrollWithoutScrollBar(trv_bookmarks); }
 
             TreeNode tn_over = this.trv_bookmarks.GetNodeAt(this.trv_bookmarks.PointToClient(Cursor.Position));
             TreeNode tndd = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
@@ -437,9 +437,9 @@ namespace CymeTro
 
         public void pr_bgdowork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            dlg_updatetext u1 = pr_updatetext;
-            int z1 = -1;
-            int z2 = -1;
+            dlg_updatetext dlg_title = pr_updatetext;
+            int in_titlestart = -1;
+            int in_titleend = -1;
             string strpage = "";
             try
             {
@@ -450,13 +450,13 @@ namespace CymeTro
                     while (sr.Peek() >= 0 & this.tbx_description.Text == "")
                     {
                         strpage = strpage + sr.ReadLine();
-                        z1 = strpage.ToUpper().IndexOf("<TITLE>") + 7;
-                        if (z1 <= strpage.Length & z1 > 6)
+                        in_titlestart = strpage.ToUpper().IndexOf("<TITLE>") + 7;
+                        if (in_titlestart <= strpage.Length & in_titlestart > 6)
                         {
-                            z2 = strpage.ToUpper().IndexOf("</TITLE>", z1);
-                            if (z2 > z1)
+                            in_titleend = strpage.ToUpper().IndexOf("</TITLE>", in_titlestart);
+                            if (in_titleend > in_titlestart)
                             {
-                                this.Invoke(u1, new object[] { strpage.Substring(z1, z2 - z1) });
+                                this.Invoke(dlg_title, new object[] { strpage.Substring(in_titlestart, in_titleend - in_titlestart) });
                             }
                         }
                     }
