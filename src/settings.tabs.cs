@@ -360,7 +360,7 @@ namespace CymeTro
 
         void tbx_passw_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != (char)13)
+            if (e.KeyChar != (char)Keys.Enter)
                 return;
             if (tbx_passw.Text == "" | cbx_user.Text == "" | btn_login.Enabled == false)
                 return;
@@ -513,7 +513,7 @@ namespace CymeTro
         {
             if (lvi_browserlist.SelectedItems == null || lvi_browserlist.SelectedItems.Count == 0)
                 return;
-            if (e.KeyChar == (char)13 | e.KeyChar == (char)10)
+            if (e.KeyChar == (char)Keys.Enter | e.KeyChar == (char)Keys.LineFeed)
             {
                 lbl_selected_browser.Text = lvi_browserlist.SelectedItems[0].Text;
                 pr_handle_browserlist(true, false, false, true);
@@ -645,7 +645,7 @@ namespace CymeTro
                 _i = 0;
             if (_i >= lvi_browserlist.Items.Count)
                 _i = lvi_browserlist.Items.Count - 1;
-            if (e.KeyValue < 65 | e.KeyValue > 90)
+            if (e.KeyValue < (int)Keys.A | e.KeyValue > (int)Keys.Z)
                 lbl_selected_browser.Text = lvi_browserlist.Items[_i].Text;
             else
             {

@@ -30,7 +30,7 @@ namespace CymeTro {
         }
 
         private void tm_upload_Tick(object sender, EventArgs e) {
-            pgb_upload.Value = Math.Max(0, Math.Min(frm_main.in_upload_prgrs, 500));
+            pgb_upload.Value = Math.Max(0, Math.Min(frm_main.in_upload_prgrs, pgb_upload.Maximum));
             if (!frm_main.bl_upload_finish) { return; }
             tm_upload.Enabled = false;
             Close();
