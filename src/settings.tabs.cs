@@ -466,7 +466,6 @@ namespace CymeTro
                 _im = frm_main.im_brbck;
             }
             Image _imi = frm_main.bm_defaultbrowser;
-            Image _imix = frm_main.bm_defaultbrowserx;
             for (int _f = 0; _f < lvi_browserlist.Items.Count; _f++)
             {
                 if (lvi_browserlist.Items[_f].Text == lbl_selected_browser.Text)

@@ -103,7 +103,7 @@ namespace CymeTro
 
             TreeNode tn_over = this.trv_bookmarks.GetNodeAt(this.trv_bookmarks.PointToClient(Cursor.Position));
             TreeNode tndd = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
-            TreeNode tn_parent = (TreeNode)e.Data.GetData("System.Windows.Forms.TreeNode");
+            TreeNode tn_parent;
             if (e.Data.GetDataPresent(typeof(TreeNode)) == false)
             {
                 if (tn_over != null && tn_over.ImageIndex == 0 ) { lbl_folder.Text = tn_over.Text; tn_folder_treenode = tn_over; }
