@@ -1256,7 +1256,7 @@ namespace CymeTro  {
         }
 
         private void pr_open_all_links(object sender, System.EventArgs e) {
-            List<string> nrul = new List<string>();
+            List<string> ls_started = new List<string>();
             ToolStripMenuItem parent = (ToolStripMenuItem)((ToolStripMenuItem)sender).OwnerItem;
             treeelement item = new treeelement();
 
@@ -1266,7 +1266,7 @@ namespace CymeTro  {
                         foreach (treeelement item2 in _tel.items) { if (item2.index == Convert.ToInt32(((ToolStripMenuItem)item1).Tag.ToString().Substring(0, ((ToolStripMenuItem)item1).Tag.ToString().IndexOf("|")))) { item = item2; } }
                         if (item != null && item.link != "") {
                             pr_open_link((ToolStripMenuItem)item1, true);
-                            if (!nrul.Contains(item.browser)) { this.pr_wait(2000); nrul.Add(item.browser); }
+                            if (!ls_started.Contains(item.browser)) { this.pr_wait(2000); ls_started.Add(item.browser); }
                         }
                     }
                 }
